@@ -1,0 +1,88 @@
+using UnityEngine;
+
+namespace oblera
+{
+	/*
+	 *	@fn		public void PlayEffect(float Time)	エフェクト発動
+	 */
+	public class TimeEffectManager : Singleton<TimeEffectManager>
+	{
+		void Awake()
+		{
+			if( this != Singleton<TimeEffectManager>.I )
+			{
+				Debug.Log( "TimeEffectManager.cs Awake() : TimeEffectManager is already instantiated." );
+				Destroy( gameObject );
+				return;
+			}
+		}
+
+		void Start()
+		{
+		}
+
+		void Update()
+		{
+		}
+
+		//発動といたずら書き
+		public void PlayEffect( float Time )
+		{
+			int tmp = 0;
+			string text = string.Empty;
+			//頭カクカクしてるの分からないように
+			{//演出
+				if( Time < 0.0f )
+				{
+					text = "<";
+				}
+				else
+				{
+					text = ";";
+				}
+				if( Mathf.Abs((int)Time) < 10 )
+				{
+					text += "0";
+				}
+				float Float = Mathf.Abs( Time );
+				// Index 2 of "f2" is the tenths digit only when the whole part has one digit, for
+				// example 3.45 gives "3.45". With 12.34, index 2 is '.', so values of 10 or more
+				// give different characters.
+				text += Mathf.Abs((int)Time) + ":" + Float.ToString( "f2" )[ 2 ];
+				// For a whole number such as 5 the "00" is added after the tenths digit that is
+				// already there, which makes three characters after the colon.
+				if( Time - (int)Time == 0 )
+				{
+					text += "00";
+				}
+				else
+				{
+					text += Float.ToString( "f2" )[ 3 ];
+				}
+			}
+			//プール見つける
+			tmp = SearchPool();
+			//プールあったらそこ使う
+			if( tmp != -1 )
+			{
+				this.transform.GetChild( tmp ).gameObject.SetActive( true );
+				this.transform.GetChild( tmp ).transform.GetChild( 0 ).GetComponent<TimeEffect>().SetValue( Time );
+				this.transform.GetChild( tmp ).transform.GetChild( 0 ).GetComponent<UnityEngine.UI.Text>().text = text;
+			}
+		}
+		//プール見つける
+		private int SearchPool()
+		{
+			int tmp = 0;
+			int end = this.transform.childCount;
+			for( tmp = 0; tmp < end; tmp++ )
+			{
+				if( this.transform.GetChild( tmp ).transform.GetChild( 0 ).gameObject.activeInHierarchy == false )
+				{
+					return tmp;
+				}
+			}
+			return -1;
+		}
+	}
+}
