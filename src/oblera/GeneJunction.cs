@@ -2,7 +2,6 @@ namespace oblera
 {
     using UnityEngine;
 
-    using geniis;
 
     /// <summary>
     /// A tappable node on the gene line: tracks active/next state, fades its colour toward the

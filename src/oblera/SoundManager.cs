@@ -4,7 +4,6 @@ namespace oblera
 
     using UnityEngine;
 
-    using geniis;
 
     public class SoundManager : Singleton<SoundManager>
     {

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+// Registers the scenes the code names and the assets that live outside them, as the engine's build settings would.
+static class Scenes
+{
+	public const string Logo = "submit_Logo";
+	public const string Game = "submit_Launchar_tate";
+
+	public static void Register()
+	{
+		PlayScene.Register();
+		EngineHost.RegisterScene( Logo, PlayScene.BuildLogo );
+		EngineHost.RegisterScene( Game, () => { PlayScene.Build(); MenuScene.Build(); MenuScene.Wire(); } );
+	}
+}

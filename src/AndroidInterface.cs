@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// Bridge to the Android side: audio focus, and the object that receives its headphone and volume
+/// button events.
+/// </summary>
+public class AndroidInterface : MonoBehaviour
+{
+	void Start()
+	{
+		StartWait();
+	}
+
+	// オーディオフォーカスを取る
+	public static void SetAudioForcus()
+	{
+		Device.Audio.Focus = true;
+	}
+
+	// オーディオフォーカスを他のアプリに返す
+	public static void RestoreAudioForcus()
+	{
+		Device.Audio.Focus = false;
+	}
+
+	// ネイティブ側の受け手を破棄
+	public static void DeleteJavaInstatns()
+	{
+		Device.Audio.Receiver = null;
+	}
+
+	// ヘッドホン・音量ボタンの通知をこのオブジェクトで待つ
+	public void StartWait()
+	{
+		Device.Audio.Receiver = gameObject.name;
+	}
+}

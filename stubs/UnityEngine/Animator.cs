@@ -1,0 +1,27 @@
+// A stand-in for the engine: Animator parameters only, no clips; a trigger stays set for one frame after SetTrigger.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class Animator : Behaviour
+	{
+		static List<Animator> s_WithTriggers = new List<Animator>();
+		Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
+		Dictionary<string, int> m_Triggers = new Dictionary<string, int>();
+
+		public void SetTrigger( string name ) { m_Triggers[name] = 2; if( !s_WithTriggers.Contains( this ) ) s_WithTriggers.Add( this ); }
+		public void ResetTrigger( string name ) { m_Triggers.Remove( name ); }
+		public bool GetTrigger( string name ) { return m_Triggers.ContainsKey( name ); }
+		public void SetBool( string name, bool value ) { m_Bools[name] = value; }
+		public bool GetBool( string name ) { return m_Bools.TryGetValue( name, out var v ) && v; }
+
+		internal static void NextFrame()
+		{
+			foreach( var a in s_WithTriggers.ToArray() )
+			{
+				foreach( var k in new List<string>( a.m_Triggers.Keys ) ) if( --a.m_Triggers[k] <= 0 ) a.m_Triggers.Remove( k );
+				if( a.m_Triggers.Count == 0 ) s_WithTriggers.Remove( a );
+			}
+		}
+	}
+}
