@@ -16,6 +16,7 @@ namespace UnityEngine
 	{
 		public Keyframe[] keys { get; set; }
 
+		public AnimationCurve() : this(new Keyframe[0]) { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
 		public float Evaluate(float time)

@@ -25,6 +25,8 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			// Objects go as at a quit, so scripts' own static lists let go of them.
+			foreach( var go in s_Objects.ToArray() ) if( !go.m_Destroyed && go.transform.parent == null ) DestroyNow( go );
 			s_Objects.Clear(); s_Scenes.Clear(); s_Resources.Clear(); s_PendingDestroy.Clear(); s_Loads.Clear();
 			s_Deferring = 0; s_Prefabs = false; s_LoadedLevel = "";
 			OpenedUrls.Clear(); Errors.Clear();
