@@ -7,7 +7,18 @@ using oblera;
 // The screen as text: the game's state as its own parts show it, then every visible text, image and sound.
 static class Display
 {
-	static bool Visible( Component c ) { return c != null && c.gameObject.activeInHierarchy; }
+	// Active, not shrunk to nothing, and not part of a node (nodes get a line of their own).
+	static bool Shown( GameObject g )
+	{
+		if( !g.activeInHierarchy || InNode( g ) ) return false;
+		for( var t = g.transform; t != null; t = t.parent ) if( t.localScale.x == 0 || t.localScale.y == 0 ) return false;
+		return true;
+	}
+	static bool InNode( GameObject g )
+	{
+		for( var t = g.transform; t != null; t = t.parent ) if( t.GetComponent<GeneJunction>() != null ) return true;
+		return false;
+	}
 	static string Path( Transform t ) { return t.parent == null ? t.name : Path( t.parent ) + "/" + t.name; }
 
 	public static string Show()
@@ -24,8 +35,13 @@ static class Display
 			if( node != null ) s.AppendLine( "next node: " + node.name + " at screen " + Camera.main.WorldToScreenPoint( node.transform.position ) );
 			var cam = Camera.main;
 			s.AppendLine( "camera: " + cam.transform.position + " background " + cam.backgroundColor );
+			foreach( var j in Object.FindObjectsOfType<GeneJunction>() )
+			{
+				bool next = (bool)Build.Get( j, "mIsNext" );
+				s.AppendLine( "node " + ( next ? "next" : j.isActive ? "active" : "done" ) + " at screen " + cam.WorldToScreenPoint( j.transform.position ) );
+			}
 		}
-		foreach( var go in EngineHost.SceneObjects.Where( g => g.activeInHierarchy ) )
+		foreach( var go in EngineHost.SceneObjects.Where( Shown ) )
 		{
 			foreach( var t in go.GetComponents<Text>() ) if( t.text != "" ) s.AppendLine( "text " + Path( go.transform ) + ": " + t.text );
 			foreach( var t in go.GetComponents<TextMesh>() ) if( t.text != "" ) s.AppendLine( "text " + Path( go.transform ) + ": " + t.text );

@@ -215,8 +215,12 @@ static class PlayScene
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3( 0f, 0f, -50f );
 		MainCamera = cam.GetComponent<Camera>();
+		MainCamera.backgroundColor = g.BackgroundColor[0];
 		CameraMan = cam.GetComponent<CameraManager>();
 		B.Set( CameraMan, "mFocusSpeed", new[] { 3f, 3f, 3.5f, 4f, 4.5f, 5f } );
+		// The code's 50..120 keeps no cell of the 5x5 grid (mGridExtent 30) in a 60° portrait view; this fits it.
+		B.Set( CameraMan, "mMinView", 240f );
+		B.Set( CameraMan, "mMaxView", 400f );
 		var idCam = B.Obj( "MaterialIDCamera", cam.transform, typeof( Camera ), typeof( MaterialIDRender ) );
 		B.Set( idCam.GetComponent<MaterialIDRender>(), "replaceShader", Shader.Find( "MaterialID" ) );
 		var edge = cam.GetComponent<MaterialIDEdge>();

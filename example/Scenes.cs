@@ -8,6 +8,8 @@ static class Scenes
 
 	public static void Register()
 	{
+		// Script execution order: the telop pool clears itself at Start, before the game queues the first telops.
+		EngineHost.ExecutionOrder[typeof( oblera.TelopManager )] = -100;
 		PlayScene.Register();
 		EngineHost.RegisterScene( Logo, PlayScene.BuildLogo );
 		EngineHost.RegisterScene( Game, () => { PlayScene.Build(); MenuScene.Build(); MenuScene.Wire(); } );

@@ -29,7 +29,7 @@ namespace UnityEngine
 			foreach( var go in s_Objects.ToArray() ) if( !go.m_Destroyed && go.transform.parent == null ) DestroyNow( go );
 			s_Objects.Clear(); s_Scenes.Clear(); s_Resources.Clear(); s_PendingDestroy.Clear(); s_Loads.Clear();
 			s_Deferring = 0; s_Prefabs = false; s_LoadedLevel = "";
-			OpenedUrls.Clear(); Errors.Clear();
+			OpenedUrls.Clear(); Errors.Clear(); ExecutionOrder.Clear();
 			Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); Screen.Set( 640, 960 );
 			Platform = RuntimePlatform.WindowsPlayer;
 			Random.InitState( 0 );
@@ -114,11 +114,12 @@ namespace UnityEngine
 			else o.m_Destroyed = true;
 		}
 
+		// The project's script execution order: scripts named here run before (negative) or after the rest.
+		public static Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
 		static IEnumerable<MonoBehaviour> LiveBehaviours()
 		{
-			foreach( var go in LiveObjects() )
-				foreach( var c in go.m_Components.ToArray() )
-					if( c is MonoBehaviour b && b.m_Live ) yield return b;
+			return LiveObjects().SelectMany( go => go.m_Components.OfType<MonoBehaviour>().Where( b => b.m_Live ).ToArray() )
+				.OrderBy( b => ExecutionOrder.TryGetValue( b.GetType(), out var o ) ? o : 0 );
 		}
 		static void Each( string message, Func<MonoBehaviour, bool> filter = null )
 		{
