@@ -16,7 +16,7 @@ static class Display
 	}
 	static bool InNode( GameObject g )
 	{
-		for( var t = g.transform; t != null; t = t.parent ) if( t.GetComponent<GeneJunction>() != null ) return true;
+		for( var t = g.transform; t != null; t = t.parent ) if( t.GetComponent<GeneJunction>() != null || t.GetComponent<RankingNode>() != null || t.GetComponent<AchiveNode>() != null ) return true;
 		return false;
 	}
 	static string Path( Transform t ) { return t.parent == null ? t.name : Path( t.parent ) + "/" + t.name; }
@@ -25,6 +25,7 @@ static class Display
 	{
 		var s = new StringBuilder();
 		s.AppendLine( "scene: " + Application.loadedLevelName + ( SceneManager.I != null && Application.loadedLevelName == Scenes.Game ? " / " + SceneManager.NowScene : "" ) );
+		if( Device.Dialog.IsOpen ) s.AppendLine( "dialog: " + Device.Dialog.Title + " / " + Device.Dialog.Message.Replace( "\n", " " ) + " [" + string.Join( " | ", Device.Dialog.Buttons ) + "]" );
 		var gen = GeneGenerator.I;
 		if( gen != null && Application.loadedLevelName == Scenes.Game )
 		{
@@ -38,17 +39,43 @@ static class Display
 			foreach( var j in Object.FindObjectsOfType<GeneJunction>() )
 			{
 				bool next = (bool)Build.Get( j, "mIsNext" );
-				s.AppendLine( "node " + ( next ? "next" : j.isActive ? "active" : "done" ) + " at screen " + cam.WorldToScreenPoint( j.transform.position ) );
+				s.AppendLine( "node " + ( next ? "next" : j.isActive ? "active" : "done" ) + " at screen " + cam.WorldToScreenPoint( j.transform.position ) + " " + ( (SpriteRenderer)Build.Get( j, "mNodeBody" ) ).sprite.name );
+			}
+			foreach( var l in Object.FindObjectsOfType<GeneRelay>() ) s.AppendLine( $"relay line: {l.GetComponent<LineRenderer>().m_Positions.Length} points" );
+			foreach( var d in Object.FindObjectsOfType<DottedLine>() )
+			{
+				var c = d.GetComponent<MeshLineRenderer>().Checkpoint;
+				if( d.GetComponent<MeshRenderer>().enabled && c.Length > 1 ) s.AppendLine( "dotted line: screen " + cam.WorldToScreenPoint( c[0] ) + " to " + cam.WorldToScreenPoint( c[c.Length - 1] ) );
+			}
+			foreach( var d in Object.FindObjectsOfType<DonutsIndicator>() ) s.AppendLine( $"donut timer: {(float)Build.Get( d, "mRate" ):0.00} at screen " + cam.WorldToScreenPoint( d.transform.position ) );
+		}
+		if( gen != null && Application.loadedLevelName == Scenes.Game )
+		{
+			var filter = GameManager.I.m_DockFilter;
+			s.AppendLine( $"mutation: {( GameManager.I.isMutation() ? "on" : "off" )}  GUI colour {Build.Get( GUIColorManager.I, "m_NowColor" )}" + ( filter.gameObject.activeInHierarchy ? "  dock filter " + filter.GetComponent<Image>().color : "" ) );
+			foreach( var r in Object.FindObjectsOfType<RankingNode>().OrderBy( r => r.ID ) )
+				s.AppendLine( $"ranking row {r.ID + 1}: {r.m_UserName.text}  score {r.m_Score.Number}  nodes {r.m_Node.Number}{( r.RankIn ? "  flashing" : "" )}" );
+			var table = GameManager.I.GetGeneTable;
+			foreach( var c in Object.FindObjectsOfType<ScrollController>() )
+			{
+				s.AppendLine( $"carousel: centre {(AchievementManager.eAchiveList)(int)Build.Get( c, "m_SelectID" )}, node set {table.SelectedNode + 1} {table.getNodeSet().NodeSprite.name}" );
+				foreach( var n in c.GetAchievements() )
+				{
+					var mask = ( (AchiveNode.ChildParam)Build.Get( n, "m_MaskObj" ) ).image;
+					s.AppendLine( $"carousel node {n.ID + 1} {(AchievementManager.eAchiveList)n.ID}: {( n.IsLock() ? $"locked {1 - mask.fillAmount:0%}" : "unlocked" )}{( n.transform.FindChild( "New" ).gameObject.activeSelf ? " NEW" : "" )}" );
+				}
 			}
 		}
 		foreach( var go in EngineHost.SceneObjects.Where( Shown ) )
 		{
 			foreach( var t in go.GetComponents<Text>() ) if( t.text != "" ) s.AppendLine( "text " + Path( go.transform ) + ": " + t.text );
-			foreach( var t in go.GetComponents<TextMesh>() ) if( t.text != "" ) s.AppendLine( "text " + Path( go.transform ) + ": " + t.text );
+			foreach( var t in go.GetComponents<TextMesh>() ) if( t.text != "" && ( t.GetComponent<MeshRenderer>() == null || t.GetComponent<MeshRenderer>().enabled ) ) s.AppendLine( "text " + Path( go.transform ) + ": " + t.text );
 			foreach( var i in go.GetComponents<Image>() ) if( i.sprite != null && i.color.a > 0 ) s.AppendLine( "image " + Path( go.transform ) + ": " + i.sprite.name + ( i.fillAmount < 1 ? $" fill {i.fillAmount:0.00}" : "" ) );
 			foreach( var r in go.GetComponents<SpriteRenderer>() ) if( r.sprite != null && r.enabled && r.color.a > 0 ) s.AppendLine( "sprite " + Path( go.transform ) + ": " + r.sprite.name );
 			foreach( var a in go.GetComponents<AudioSource>() ) if( a.isPlaying && a.clip != null ) s.AppendLine( $"playing {a.clip.name} at {a.time:0.00}s{( a.mute ? " (muted)" : "" )} volume {a.volume:0.00}" );
 		}
+		foreach( var g in Object.FindObjectsOfType<c04cmn.SoundGroupBase>() ) s.AppendLine( $"sound group {g.name}: mute {( g.Mute ? "on" : "off" )}, system mute {( g._GetAdminMute() ? "on" : "off" )}, volume {g.GetVolume():0.00}, heard at {g.MasterVolume:0.00}" );
+		s.AppendLine( "audio focus: " + ( Device.Audio.Focus ? "the game" : "other apps" ) + ( Device.Audio.Receiver != null ? ", device sound events to " + Device.Audio.Receiver : "" ) );
 		return s.ToString().TrimEnd();
 	}
 }

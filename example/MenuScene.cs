@@ -1,5 +1,5 @@
 // Buttons (click NAME): title dock RankingButton OptionButton AchievementButton MutationButton BackButton; in game PauseButton;
-// pause ResumeButton TitleButton; Ranking ScoreSortButton NodeSortButton; Result TweetButton RankingBackButton;
+// pause ResumeButton TitleButton; Ranking ScoreSortButton NodeSortButton; Result TweetButton RankingBackButton, sprite buttons SpriteTweetButton MouseTweetButton;
 // Option BGM SE (named after their PlayerPrefs keys) CreditButton; CreditTelop (closes the credits); name field NameInput.
 // Made by the game at run time: Ranking rows RankingNode(Clone) x5, achievement carousel AchiveNode(Clone) x12.
 using System;
@@ -176,7 +176,16 @@ static class MenuScene
 		var ava = new ResultManager.AvaEvalutionParam[times.Length];
 		for( int i = 0; i < times.Length; i++ ) ava[i] = new ResultManager.AvaEvalutionParam { sprite = B.Sprite( "Average" + i ), time = times[i] };
 		B.Set( rm, "sub_AvaEvaluationList", ava );
-		Btn( "TweetButton", result, typeof( submit.TwitterButton ), typeof( submit.sub_disableButton ) );
+		Btn( "TweetButton", result, typeof( submit.TwitterButton ), typeof( submit.sub_disableButton ), typeof( EventTrigger ) );
+		// The tweet as the game's sprite buttons too (their OnTap is TwitterButton's): by touch, in the world where the main
+		// camera rests on the result (GUIButton, sprite swap), and by mouse, in front of the GUI camera (submit.GUI_Button);
+		// apart on screen and in 2D.
+		var touch = SpriteButton( "SpriteTweetButton", result, new Vector3( -10f, -20f, 0f ), new Vector2( 10f, 4f ), typeof( GUIButton ) );
+		B.Set( touch.GetComponent<GUIButton>(), "type", GUIButton.TYPE.SPRITE );
+		B.Set( touch.GetComponent<GUIButton>(), "pushOnSprite", B.Sprite( "TweetPushed" ) );
+		var mouse = SpriteButton( "MouseTweetButton", result, new Vector3( 20f, -45f, -900f ), new Vector2( 20f, 8f ), typeof( submit.GUI_Button ) ).GetComponent<submit.GUI_Button>();
+		mouse.GUICamera = PlayScene.GUICamera;
+		mouse.PushScale = 0.9f;
 		var back = Img( "RankingBackButton", result ).gameObject;
 		back.AddComponent<ButtonOverride>();
 		sButtons["RankingBackButton"] = back;
@@ -230,7 +239,11 @@ static class MenuScene
 		sDock.m_TitleButtons = UI( "TitleButtons", dock );
 		sDock.m_InGameButtons = UI( "InGameButtons", dock );
 		sDock.m_PauseButtons = UI( "PauseButtons", dock );
-		foreach( var n in new[] { "RankingButton", "OptionButton", "AchievementButton", "MutationButton" } ) Btn( n, sDock.m_TitleButtons, typeof( submit.sub_disableForReview ) );
+		foreach( var n in new[] { "RankingButton", "OptionButton", "AchievementButton", "MutationButton" } ) Btn( n, sDock.m_TitleButtons, typeof( submit.sub_disableForReview ), typeof( EventTrigger ) );
+		// The mutation button's own sprite flips with each press (SpriteSwitch: first press shows m_On).
+		var flip = sButtons["MutationButton"].AddComponent<SpriteSwitch>();
+		B.Set( flip, "m_On", B.Sprite( "MutationOn" ) );
+		B.Set( flip, "m_Off", sButtons["MutationButton"].GetComponent<Image>().sprite );
 		Btn( "BackButton", sDock.m_TitleButtons );
 		sMutationNew = Img( "MutationNew", sButtons["MutationButton"] ).gameObject;
 		sMutationNew.SetActive( false );
@@ -250,7 +263,10 @@ static class MenuScene
 			slot.SetActive( false );
 		}
 
+		// Dark GUI on the light title (main), light on the darker levels and in mutation (sub): GameManager's black and white.
 		var colors = sManagers.GetComponent<GUIColorManager>();
+		B.Set( colors, "m_MainColor", new Color( 50f / 255f, 50f / 255f, 50f / 255f ) );
+		B.Set( colors, "m_SubColor", new Color( 240f / 255f, 240f / 255f, 240f / 255f ) );
 		B.Set( colors, "m_Objects", new List<GUIObject> {
 			new GUIObject { IsChangeChildren = true, Object = header },
 			new GUIObject { IsChangeChildren = true, Object = change },
@@ -303,17 +319,35 @@ static class MenuScene
 		return go;
 	}
 
+	static GameObject SpriteButton( string name, GameObject parent, Vector3 pos, Vector2 size, Type button )
+	{
+		var go = UI( name, parent, typeof( SpriteRenderer ), typeof( BoxCollider2D ), button, typeof( submit.TwitterButton ) );
+		go.transform.localPosition = pos;
+		go.GetComponent<SpriteRenderer>().sprite = B.Sprite( name );
+		go.GetComponent<BoxCollider2D>().size = size;
+		return go;
+	}
+
+	// A pointer event of the button's EventTrigger.
+	static void Trigger( string button, EventTriggerType id, UnityAction call )
+	{
+		var e = new EventTrigger.Entry { eventID = id };
+		e.callback.AddListener( data => call() );
+		sButtons[button].GetComponent<EventTrigger>().delegates.Add( e );
+	}
+
 	static void On( string button, params UnityAction[] calls )
 	{
 		foreach( var c in calls ) sButtons[button].GetComponent<Button>().onClick.AddListener( c );
 	}
 
-	// A dock menu button: the review guard first, then the screen change as ResultManager.RankingBack does it.
+	// A dock menu button: the review guard on press (it can re-enable the button it disabled), then on click the screen
+	// change as ResultManager.RankingBack does it.
 	static void Menu( string button, string screen, params UnityAction[] more )
 	{
 		var scene = sManagers.GetComponent<oblera.SceneManager>();
 		var review = sButtons[button].GetComponent<submit.sub_disableForReview>();
-		if( review != null ) On( button, review.sub_DisableThisButton );
+		if( review != null ) Trigger( button, EventTriggerType.PointerDown, review.sub_DisableThisButton );
 		On( button, () => scene.NextScene( screen ), () => sMenu.Change( screen ) );
 		On( button, more );
 	}
@@ -350,9 +384,12 @@ static class MenuScene
 		Menu( "AchievementButton", "Achievement", am.Change );
 		Menu( "BackButton", "Title" );
 		var mutation = sButtons["MutationButton"].GetComponent<submit.sub_disableForReview>();
-		On( "MutationButton", mutation.sub_DisableThisButton, game.ChangeMutation, sMenu.ButtonSound );
+		Trigger( "MutationButton", EventTriggerType.PointerDown, mutation.sub_DisableThisButton );
+		On( "MutationButton", game.ChangeMutation, sMenu.ButtonSound, sButtons["MutationButton"].GetComponent<SpriteSwitch>().Switch );
 		On( "ScoreSortButton", ranking.DrawScoreRanking, sMenu.ButtonSound );
 		On( "NodeSortButton", ranking.DrawNodeRanking, sMenu.ButtonSound );
+		Trigger( "TweetButton", EventTriggerType.PointerDown, tweet.PushDown );
+		Trigger( "TweetButton", EventTriggerType.PointerUp, tweet.PushUp );
 		On( "TweetButton", tweet.Tweet );
 		On( "RankingBackButton", sManagers.GetComponent<ResultManager>().RankingBack );
 

@@ -254,6 +254,10 @@ static class PlayScene
 		var gui = B.Obj( "GUICamera", null, typeof( Camera ), typeof( GUICameraManager ) );
 		gui.transform.position = new Vector3( 0f, 0f, -1000f );
 		GUICamera = gui.GetComponent<Camera>();
+		// Orthographic, as submit.GUI_Button's use of it needs (ScreenToWorldPoint of the mouse at depth 0); its size keeps
+		// the parts placed at depth 100 on screen.
+		GUICamera.orthographic = true;
+		GUICamera.orthographicSize = 60f;
 
 		B.Obj( "InputManager", null, typeof( InputManager ) );
 		B.Obj( "DelayTimeField", null, typeof( SpriteRenderer ), typeof( DelayTimeField ) ).GetComponent<SpriteRenderer>().sprite = B.Sprite( "DelayTimeField" );

@@ -10,7 +10,7 @@ using oblera;
 
 // The start: does the engine's part for the game (loads the scenes, runs 60 frames a second, feeds input,
 // shows the screen as text) and reads one command a line.
-public class Player
+public partial class Player
 {
 	public const float Fps = 60f;
 
@@ -39,14 +39,13 @@ public class Player
 		EngineHost.Step();
 	}
 
-	// The node to tap next (the start node on the title), where the main camera shows it.
+	// The node marked next (the start node on the title), where the main camera shows it; none while the camera
+	// moves to a new batch (a tap on a pending node then would be a miss).
 	public static GameObject NextGene()
 	{
-		var gen = GeneGenerator.I;
-		if( gen == null || Camera.main == null ) return null;
-		var next = (GameObject)Build.Get( gen, "mNextGene" );
-		if( next == null || !next.activeInHierarchy ) next = (GameObject)Build.Get( gen, "mCurrentGene" );
-		return next != null && next.activeInHierarchy ? next : null;
+		if( GeneGenerator.I == null || Camera.main == null ) return null;
+		var next = UnityEngine.Object.FindObjectsOfType<GeneJunction>().FirstOrDefault( j => (bool)Build.Get( j, "mIsNext" ) && !(bool)Build.Get( j, "mIsDelete" ) );
+		return next == null ? null : next.gameObject;
 	}
 	public Vector2? NextNode()
 	{
@@ -60,10 +59,16 @@ public class Player
 		return EngineHost.SceneObjects.Where( g => g.name == name && g.activeInHierarchy ).Select( g => g.GetComponent<T>() ).FirstOrDefault( c => c != null );
 	}
 
-	public bool Click( string name )
+	// The button by name; index picks among same-named ones (1: the first), as the game's rows and carousel nodes are.
+	public bool Click( string name, int index = 1 )
 	{
-		var button = Find<Button>( name );
-		if( button == null ) return false;
+		var button = EngineHost.SceneObjects.Where( g => g.name == name && g.activeInHierarchy ).Select( g => g.GetComponent<Button>() ).Where( b => b != null ).Skip( index - 1 ).FirstOrDefault();
+		if( button == null ) return ClickSprite( name );
+		// A canvas whose raycaster is off lets no click through (the credits turn the menu canvas's off).
+		for( var t = button.transform; t != null; t = t.parent ) if( t.GetComponent<GraphicRaycaster>() != null && !t.GetComponent<GraphicRaycaster>().enabled ) return false;
+		// Pointer down and up reach the button's EventTrigger first, then the click (which a disabled button ignores).
+		var trigger = button.GetComponent<UnityEngine.EventSystems.EventTrigger>();
+		if( trigger != null ) { trigger.Raise( UnityEngine.EventSystems.EventTriggerType.PointerDown ); trigger.Raise( UnityEngine.EventSystems.EventTriggerType.PointerUp ); }
 		bool done = button.HostClick();
 		EngineHost.Step();
 		return done;
@@ -76,6 +81,7 @@ public class Player
 		if( field == null ) return false;
 		field.ActivateInputField();
 		Frames( 2 );
+		if( !field.isFocused ) return false;	// closed again at once (a telop on screen closes the keyboard)
 		field.HostType( text );
 		Frames( 2 );
 		field.DeactivateInputField();
@@ -98,11 +104,15 @@ public class Player
 			if( node == null ) return "no node to tap";
 			Tap( node.Value );
 			return "";
-		case "click": return Click( w[1] ) ? "" : "no active, interactable button " + w[1];
-		case "type": return Type( w.Length > 1 ? line.Trim().Substring( 5 ) : "" ) ? "" : "no name field";
+		case "click": return Click( w[1], w.Length > 2 ? int.Parse( w[2] ) : 1 ) ? "" : "no active, interactable button " + w[1];
+		case "type": return Type( w.Length > 1 ? line.Trim().Substring( 5 ) : "" ) ? "" : "the name field is not open for typing";
 		case "show": return Display.Show();
 		case "suspend": EngineHost.ApplicationPause( true ); EngineHost.Step(); return "";
 		case "resume": EngineHost.ApplicationPause( false ); EngineHost.Step(); return "";
+		case "headphones": return Headphones( w.Length > 1 ? w[1] : "" );
+		case "volume": return Volume();
+		case "filter": return Filter( w.Length > 1 ? w[1] : "", w.Length > 2 ? F( 2 ) : 0f );
+		case "popup": return Popup( w.Length > 1 ? w[1] : "" );
 		default: return "unknown command: " + w[0];
 		}
 	}

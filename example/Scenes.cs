@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // Registers the scenes the code names and the assets that live outside them, as the engine's build settings would.
-static class Scenes
+public static class Scenes
 {
 	public const string Logo = "submit_Logo";
 	public const string Game = "submit_Launchar_tate";

@@ -19,3 +19,15 @@ static class Engine
 		EngineHost.Step();
 	}
 }
+
+// The example as the program joins it: logo scene first, empty prefs (memory only; or a prefs file kept across launches).
+static class Game
+{
+	public static Player Start( RuntimePlatform platform = RuntimePlatform.WindowsPlayer, string prefs = null )
+	{
+		var player = new Player( prefs, platform );
+		for( int i = 0; i < 600 && Application.loadedLevelName != Scenes.Game; i++ ) EngineHost.Step();
+		player.Wait( 1f );
+		return player;
+	}
+}

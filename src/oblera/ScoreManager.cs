@@ -41,9 +41,8 @@ namespace oblera {
 			// lineTime scales the base score directly and is truncated: with the base of 50, a
 			// lineTime of 0.5 adds 25.
 			score += (int)(m_DefultScore * lineTime);
-			// The limit-over bonus is added even when limitOver is false; the parameter is never
-			// read.
-			score += m_LimitOverScore*Lv;
+			// The limit-over bonus is paid only when the time pool went over its cap.
+			if (limitOver) score += m_LimitOverScore*Lv;
 
 
 

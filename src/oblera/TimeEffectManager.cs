@@ -49,11 +49,10 @@ namespace oblera
 				// example 3.45 gives "3.45". With 12.34, index 2 is '.', so values of 10 or more
 				// give different characters.
 				text += Mathf.Abs((int)Time) + ":" + Float.ToString( "f2" )[ 2 ];
-				// For a whole number such as 5 the "00" is added after the tenths digit that is
-				// already there, which makes three characters after the colon.
+				// For a whole number such as 5 the hundredths digit is a plain "0" after the tenths.
 				if( Time - (int)Time == 0 )
 				{
-					text += "00";
+					text += "0";
 				}
 				else
 				{
