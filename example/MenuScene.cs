@@ -1,7 +1,7 @@
 // Buttons (click NAME): title dock RankingButton OptionButton AchievementButton MutationButton BackButton; in game PauseButton;
 // pause ResumeButton TitleButton; Ranking ScoreSortButton NodeSortButton; Result TweetButton RankingBackButton, sprite buttons SpriteTweetButton MouseTweetButton;
 // Option BGM SE (named after their PlayerPrefs keys) CreditButton; CreditTelop (closes the credits); name field NameInput.
-// Made by the game at run time: Ranking rows RankingNode(Clone) x5, achievement carousel AchiveNode(Clone) x12.
+// Made by the game at run time (click NAME N picks the Nth): Ranking rows RankingNode(Clone) x5, achievement carousel AchiveNode(Clone) x12.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

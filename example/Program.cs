@@ -18,6 +18,10 @@ public partial class Player
 	public Player( string prefsPath, RuntimePlatform platform = RuntimePlatform.WindowsPlayer, string firstScene = Scenes.Logo )
 	{
 		EngineHost.Reset();
+		// A new launch: the device keeps nothing of the last run's app.
+		Device.Audio.Focus = false;
+		Device.Audio.Receiver = null;
+		Device.Dialog.IsOpen = false;
 		EngineHost.FrameTime = 1f / Fps;
 		EngineHost.PrefsPath = prefsPath;
 		EngineHost.Platform = platform;

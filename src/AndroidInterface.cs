@@ -6,6 +6,9 @@ using UnityEngine;
 /// </summary>
 public class AndroidInterface : MonoBehaviour
 {
+	// Javaの受け手はAndroid端末にしかない
+	static bool IsDevice { get { return Application.platform == RuntimePlatform.Android; } }
+
 	void Start()
 	{
 		StartWait();
@@ -14,24 +17,28 @@ public class AndroidInterface : MonoBehaviour
 	// オーディオフォーカスを取る
 	public static void SetAudioForcus()
 	{
+		if (!IsDevice) { return; }
 		Device.Audio.Focus = true;
 	}
 
 	// オーディオフォーカスを他のアプリに返す
 	public static void RestoreAudioForcus()
 	{
+		if (!IsDevice) { return; }
 		Device.Audio.Focus = false;
 	}
 
 	// ネイティブ側の受け手を破棄
 	public static void DeleteJavaInstatns()
 	{
+		if (!IsDevice) { return; }
 		Device.Audio.Receiver = null;
 	}
 
 	// ヘッドホン・音量ボタンの通知をこのオブジェクトで待つ
 	public void StartWait()
 	{
+		if (!IsDevice) { return; }
 		Device.Audio.Receiver = gameObject.name;
 	}
 }

@@ -8,6 +8,10 @@ public class SoundEnvInterfaceIOS : MonoBehaviour
 {
 	void Start()
 	{
+		if (Application.platform != RuntimePlatform.IPhonePlayer)
+		{
+			return;
+		}
 		Device.Audio.Focus = true;
 	}
 

@@ -43,6 +43,27 @@ public class MenuRulesTests
 	}
 
 	[Fact]
+	public void PlayRulesUnlockAtTheirThresholdsAndNotBelow()
+	{
+		Game.Start();
+		var am = AchievementManager.I;
+		var rules = new (AchievementManager.eAchiveList id, System.Action below, System.Action at)[] {
+			( AchievementManager.eAchiveList.Evolution, () => am.Evolution( 99999 ), () => am.Evolution( 100000 ) ),
+			( AchievementManager.eAchiveList.Never_Give_Up, () => am.NeverGiveUp( 3 ), () => am.NeverGiveUp( 4 ) ),
+			( AchievementManager.eAchiveList.Pinpoint, () => am.Pinpoint( 0.01f ), () => am.Pinpoint( 0f ) ),
+			( AchievementManager.eAchiveList.Perfectionism, () => { am.AvarageHitter( 0.31f, 30 ); am.AvarageHitter( 0.3f, 29 ); }, () => am.AvarageHitter( 0.3f, 30 ) ),
+			( AchievementManager.eAchiveList.Hawk_Eye, () => { am.HawkEye( 99, 1f ); am.HawkEye( 100, 0.99f ); }, () => am.HawkEye( 100, 1f ) ),
+			( AchievementManager.eAchiveList.Gene_Generator, () => am.GeneGenerator( 98 ), () => am.GeneGenerator( 99 ) ) };
+		foreach( var r in rules )
+		{
+			r.below();
+			Assert.Equal( 0f, Saved( r.id ) );
+			r.at();
+			Assert.Equal( 1f, Saved( r.id ) );
+		}
+	}
+
+	[Fact]
 	public void NameFieldKeepsEightLettersOrDigitsFallsBackWhenEmptiedAndHoldsOffNodeTapsWhileOpen()
 	{
 		var p = Game.Start();

@@ -163,8 +163,8 @@ public class SoundRulesTests
 		Assert.False( Device.Audio.Focus );
 		player.Do( "resume" );
 		Assert.True( Device.Audio.Focus );
-		Device.Audio.Focus = false;
 		player = Game.Start();
+		Device.Audio.Focus = true;
 		player.Do( "suspend" );
 		Assert.True( Device.Audio.Focus );
 	}

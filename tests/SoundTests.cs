@@ -56,7 +56,6 @@ public class SoundTests
 	[Fact]
 	public void Job10_AndroidFocusFollowsSuspendAndHeadphonesMuteEverything()
 	{
-		Device.Audio.Focus = false;
 		var player = Game.Start( RuntimePlatform.Android );
 		Assert.True( Device.Audio.Focus );
 		player.Do( "suspend" );
