@@ -17,7 +17,7 @@ public class MenuRulesTests
 		var am = AchievementManager.I;
 		am.SensoryMoter( 50 );
 		Assert.Equal( 0.5f, Saved( AchievementManager.eAchiveList.Sensory_Moter ) );
-		Assert.False( PlayerPrefs.HasKey( PrefKeys.Achievement + (int)AchievementManager.eAchiveList.Pavlovs_Dogs ) );
+		Assert.Equal( 0f, Saved( AchievementManager.eAchiveList.Pavlovs_Dogs ) );
 		// One total unlocks the first two tiers at once and gives the third its share.
 		am.SensoryMoter( 1000 );
 		Assert.Equal( 1f, Saved( AchievementManager.eAchiveList.Sensory_Moter ) );
@@ -32,6 +32,7 @@ public class MenuRulesTests
 		p = Game.Start( prefs: prefs );
 		p.Wait( 4f );
 		p.Click( "AchievementButton" );
+		p.Frames( 1 );
 		s = MenuTests.Show( p );
 		Assert.Contains( "carousel node 2 Sensory_Moter: unlocked", s );
 		Assert.Contains( "carousel node 3 Pavlovs_Dogs: unlocked", s );

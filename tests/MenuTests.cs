@@ -52,6 +52,7 @@ public class MenuTests
 		Assert.DoesNotContain( s, l => l.Contains( "NewRecord" ) );
 		Assert.True( p.Click( "RankingBackButton" ) );
 		Assert.Equal( SceneManager.eSceneName.Ranking, SceneManager.NowScene );
+		p.Frames( 1 );
 
 		Assert.True( p.Click( "NodeSortButton" ) );
 		s = Show( p );
@@ -122,6 +123,7 @@ public class MenuTests
 
 		Assert.Contains( "image Canvas/Dock/TitleButtons/AchievementButton/AchievementNew: AchievementNew", Show( p ) );
 		Assert.True( p.Click( "AchievementButton" ) );
+		p.Frames( 1 );
 		var s = Show( p );
 		Assert.DoesNotContain( s, l => l.Contains( "AchievementNew" ) );
 		Assert.Contains( "carousel: centre Encounter, node set 1 Node01_Water", s );
@@ -172,6 +174,7 @@ public class MenuTests
 		Assert.DoesNotContain( s, l => l.Contains( "MutationNew" ) );
 		Assert.Contains( s, l => l.StartsWith( "camera:" ) && l.Contains( "background RGBA(0.0" ) );
 		Assert.True( p.Click( "RankingButton" ) );
+		p.Frames( 1 );
 		Assert.Contains( "dock filter RGBA(0.000, 0.000, 0.000, 0.500)", p.Do( "show" ) );
 
 		Assert.True( p.Click( "BackButton" ) );

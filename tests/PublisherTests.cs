@@ -18,7 +18,7 @@ public class PublisherTests
 		p.Do( "tap" );
 		for( int i = 0; i < 300 && p.Do( "tap" ) != ""; i++ ) p.Frames( 1 );
 		for( int i = 0; i < 3000 && oblera.SceneManager.NowScene != oblera.SceneManager.eSceneName.Result; i++ ) p.Frames( 1 );
-		p.Frames( 1 );
+		p.Frames( 3 );
 	}
 
 	internal static Vector3 At( string name ) { return Camera.main.WorldToScreenPoint( GameObject.Find( name ).transform.position ); }

@@ -6,14 +6,11 @@ namespace UnityEngine
 	public sealed class Animator : Behaviour
 	{
 		static List<Animator> s_WithTriggers = new List<Animator>();
-		Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
 		Dictionary<string, int> m_Triggers = new Dictionary<string, int>();
 
 		public void SetTrigger( string name ) { m_Triggers[name] = 2; if( !s_WithTriggers.Contains( this ) ) s_WithTriggers.Add( this ); }
-		public void ResetTrigger( string name ) { m_Triggers.Remove( name ); }
-		public bool GetTrigger( string name ) { return m_Triggers.ContainsKey( name ); }
-		public void SetBool( string name, bool value ) { m_Bools[name] = value; }
-		public bool GetBool( string name ) { return m_Bools.TryGetValue( name, out var v ) && v; }
+		// A trigger reads as a bool that is true while it is set.
+		public bool GetBool( string name ) { return m_Triggers.ContainsKey( name ); }
 
 		internal static void NextFrame()
 		{

@@ -88,8 +88,6 @@ namespace UnityEngine
 		public static void SetInt( string key, int value ) { Remove( key ); Data.Ints[key] = value; Write(); }
 		public static void SetFloat( string key, float value ) { Remove( key ); Data.Floats[key] = value; Write(); }
 		public static void SetString( string key, string value ) { Remove( key ); Data.Strings[key] = value; Write(); }
-		public static bool HasKey( string key ) { return Data.Ints.ContainsKey( key ) || Data.Floats.ContainsKey( key ) || Data.Strings.ContainsKey( key ); }
-		public static void DeleteAll() { s_Store = new Store(); Write(); }
 		public static void Save() { Write(); }
 	}
 

@@ -28,7 +28,6 @@ namespace UnityEngine
 		public bool mute;
 		public bool loop;
 		public bool playOnAwake;
-		public float pitch = 1f;
 		bool m_Playing, m_Paused;
 		int m_TimeSamples;
 		public float[] m_LastOutput = new float[0];
@@ -42,13 +41,12 @@ namespace UnityEngine
 		}
 		public void Play() { m_Playing = true; m_Paused = false; if( clip != null && m_TimeSamples >= clip.samples ) m_TimeSamples = 0; }
 		public void Pause() { if( m_Playing ) m_Paused = true; }
-		public void UnPause() { m_Paused = false; }
 		public void Stop() { m_Playing = false; m_Paused = false; m_TimeSamples = 0; }
 
 		internal void Advance( float dt )
 		{
 			if( !isPlaying || clip == null || !gameObject.activeInHierarchy ) return;
-			int count = (int)Math.Round( dt * clip.frequency * pitch ), ch = clip.channels;
+			int count = (int)Math.Round( dt * clip.frequency ), ch = clip.channels;
 			var data = new float[count * ch];
 			for( int i = 0; i < count; i++ )
 			{

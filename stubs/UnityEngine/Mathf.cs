@@ -9,7 +9,6 @@ namespace UnityEngine
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public const float Epsilon = float.Epsilon;
-		public const float Infinity = float.PositiveInfinity;
 
 		public static float Abs(float f) => Math.Abs(f);
 		public static int Abs(int i) => Math.Abs(i);
@@ -28,13 +27,9 @@ namespace UnityEngine
 		public static float Ceil(float f) => (float)Math.Ceiling(f);
 		public static float Round(float f) => (float)Math.Round(f);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
-		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-		public static int RoundToInt(float f) => (int)Math.Round(f);
-		public static float Sign(float f) => f >= 0f ? 1f : -1f;
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0f, 1f);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static bool Approximately(float a, float b) => Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
 		public static float Repeat(float t, float length) => t - Floor(t / length) * length;
 		public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Abs(t - length); }
 

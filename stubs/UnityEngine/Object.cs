@@ -23,7 +23,6 @@ namespace UnityEngine
 		public static bool operator !=( Object a, Object b ) { return !( a == b ); }
 		public override bool Equals( object o ) { return o == null ? IsNull( this ) : ( o is Object ob && this == ob ); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode( this ); }
-		public int GetInstanceID() { return GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static void Destroy( Object obj ) { if( !IsNull( obj ) ) EngineHost.QueueDestroy( obj ); }
@@ -88,7 +87,6 @@ namespace UnityEngine
 			m_ActiveSelf = value;
 			EngineHost.Refresh( this );
 		}
-		public bool CompareTag( string t ) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent( typeof( T ) ); }
 		public Component AddComponent( Type type )
@@ -172,7 +170,6 @@ namespace UnityEngine
 			get { return m_Enabled; }
 			set { if( m_Enabled == value ) return; m_Enabled = value; if( m_GameObject != null ) EngineHost.Refresh( m_GameObject ); }
 		}
-		public bool isActiveAndEnabled { get { return m_Live; } }
 	}
 
 	public class MonoBehaviour : Behaviour {}

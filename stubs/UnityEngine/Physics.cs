@@ -16,11 +16,6 @@ namespace UnityEngine
 			if( layer < 0 || layer > 31 ) return "";
 			return layer < s_Builtin.Length ? s_Builtin[layer] : s_Names[layer] ?? "";
 		}
-		public static int NameToLayer( string name )
-		{
-			for( int i = 0; i < 32; i++ ) if( LayerToName( i ) == name && name != "" ) return i;
-			return -1;
-		}
 	}
 
 	public class Collider2D : Behaviour
@@ -55,7 +50,6 @@ namespace UnityEngine
 		}
 		public static Collider2D OverlapPoint( Vector2 point, int layerMask = DefaultRaycastLayers ) { return OverlapPointAll( point, layerMask ).FirstOrDefault(); }
 		public static void IgnoreLayerCollision( int a, int b, bool ignore = true ) { if( ignore ) s_Ignored.Add( ( a, b ) ); else s_Ignored.Remove( ( a, b ) ); }
-		public static bool GetIgnoreLayerCollision( int a, int b ) { return s_Ignored.Contains( ( a, b ) ) || s_Ignored.Contains( ( b, a ) ); }
 	}
 
 	public static class Physics

@@ -4,10 +4,8 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random s_Rand = new System.Random();
-		static int s_Seed;
 
-		public static int seed { get => s_Seed; set => InitState(value); }
-		public static void InitState(int seed) { s_Seed = seed; s_Rand = new System.Random(seed); }
+		public static void InitState(int seed) { s_Rand = new System.Random(seed); }
 
 		public static float Range(float min, float max) => min + (float)(s_Rand.Next() / (double)(int.MaxValue - 1)) * (max - min);
 		public static int Range(int min, int max) => min <= max ? s_Rand.Next(min, max) : s_Rand.Next(max + 1, min + 1);

@@ -48,7 +48,6 @@ namespace UnityEngine
 		public void SetColor( string n, Color c ) { m_Colors[n] = c; }
 		public float GetFloat( string n ) { return m_Floats.TryGetValue( n, out var f ) ? f : 0f; }
 		public void SetFloat( string n, float f ) { m_Floats[n] = f; }
-		public Texture GetTexture( string n ) { return m_Textures.TryGetValue( n, out var t ) ? t : null; }
 		public void SetTexture( string n, Texture t ) { m_Textures[n] = t; }
 		public Vector2 GetTextureOffset( string n ) { return m_Offsets.TryGetValue( n, out var o ) ? o : Vector2.zero; }
 		public void SetTextureOffset( string n, Vector2 o ) { m_Offsets[n] = o; }
@@ -60,11 +59,10 @@ namespace UnityEngine
 		public Vector2[] uv = new Vector2[0];
 		public Color[] colors = new Color[0];
 		public int[] triangles = new int[0];
-		public Vector3[] normals = new Vector3[0];
 		public MeshTopology topology;
-		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; normals = new Vector3[0]; }
+		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
 		public void RecalculateBounds() {}
-		public void RecalculateNormals() { normals = new Vector3[vertices.Length]; for( int i = 0; i < normals.Length; i++ ) normals[i] = Vector3.back; }
+		public void RecalculateNormals() {}
 		public void SetIndices( int[] indices, MeshTopology topology, int submesh ) { triangles = indices; this.topology = topology; }
 	}
 

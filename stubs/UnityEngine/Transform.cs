@@ -42,7 +42,6 @@ namespace UnityEngine
 		public Transform root { get { var t = this; while( t.m_Parent != null ) t = t.m_Parent; return t; } }
 		public int childCount { get { return m_Children.Count; } }
 		public Transform GetChild( int i ) { return m_Children[i]; }
-		public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf( this ); }
 		public Transform Find( string name )
 		{
 			Transform t = this;
@@ -59,7 +58,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler( value ); } }
 
 		public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale( m_Parent.lossyScale, m_LocalScale ); } }
 		public Quaternion rotation
@@ -84,12 +82,9 @@ namespace UnityEngine
 			var v = Quaternion.Inverse( rotation ) * ( p - position );
 			return new Vector3( Div( v.x, s.x ), Div( v.y, s.y ), Div( v.z, s.z ) );
 		}
-		public Vector3 TransformDirection( Vector3 d ) { return rotation * d; }
 
 		public void Rotate( Vector3 euler ) { m_LocalRotation = m_LocalRotation * Quaternion.Euler( euler ); }
 		public void Rotate( float x, float y, float z ) { Rotate( new Vector3( x, y, z ) ); }
-		public void Translate( Vector3 v ) { position = position + rotation * v; }
-		public void LookAt( Vector3 target ) { rotation = Quaternion.LookRotation( target - position ); }
 	}
 
 	public sealed class RectTransform : Transform

@@ -56,7 +56,6 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] Color m_Color = Color.white;
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
 	}
 
 	public class Image : Graphic
@@ -72,7 +71,6 @@ namespace UnityEngine.UI
 		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 		public bool supportRichText = true;
 		public Font font;
-		public int fontSize = 14;
 	}
 
 	public sealed class GraphicRaycaster : Behaviour {}
