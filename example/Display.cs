@@ -48,6 +48,7 @@ static class Display
 				if( d.GetComponent<MeshRenderer>().enabled && c.Length > 1 ) s.AppendLine( "dotted line: screen " + cam.WorldToScreenPoint( c[0] ) + " to " + cam.WorldToScreenPoint( c[c.Length - 1] ) );
 			}
 			foreach( var d in Object.FindObjectsOfType<DonutsIndicator>() ) s.AppendLine( $"donut timer: {(float)Build.Get( d, "mRate" ):0.00} at screen " + cam.WorldToScreenPoint( d.transform.position ) );
+			foreach( var w in Object.FindObjectsOfType<WaveControl>() ) s.AppendLine( $"wave {w.name}: turned {w.transform.eulerAngles.z:0} degrees, colour " + w.GetComponent<Renderer>().material.GetColor( "_ColorX" ) );
 		}
 		if( gen != null && Application.loadedLevelName == Scenes.Game )
 		{
