@@ -27,24 +27,28 @@ static class Build
 	// Sets a serialized field (public or private, in the class or a base class), as the inspector would.
 	public static T Set<T>( T target, string field, object value )
 	{
-		for( var t = target.GetType(); t != null; t = t.BaseType )
-		{
-			var f = t.GetField( field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly );
-			if( f == null ) continue;
-			f.SetValue( target, value );
-			return target;
-		}
-		throw new MissingFieldException( target.GetType().Name, field );
+		Field( target, field ).SetValue( target, value );
+		return target;
 	}
 
-	public static object Get( object target, string field )
+	public static object Get( object target, string field ) { return Field( target, field ).GetValue( target ); }
+
+	static FieldInfo Field( object target, string field )
 	{
 		for( var t = target.GetType(); t != null; t = t.BaseType )
 		{
 			var f = t.GetField( field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly );
-			if( f != null ) return f.GetValue( target );
+			if( f != null ) return f;
 		}
 		throw new MissingFieldException( target.GetType().Name, field );
+	}
+
+	// One colour fading from opaque to clear.
+	public static Gradient FadeOut( Color c )
+	{
+		var g = new Gradient();
+		g.SetKeys( new[] { new GradientColorKey( c, 0f ), new GradientColorKey( c, 1f ) }, new[] { new GradientAlphaKey( 1f, 0f ), new GradientAlphaKey( 0f, 1f ) } );
+		return g;
 	}
 
 	// A blank placeholder sprite named after what it stands for.

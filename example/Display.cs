@@ -32,9 +32,9 @@ static class Display
 			var p = ScoreManager.I.Param;
 			s.AppendLine( $"score: {p.Score}  nodes: {p.Node}  misses: {p.MissTap}  level: {gen.getLevel()}  combo: {gen.getCombo()}" );
 			s.AppendLine( $"time left: {gen.getLeftTime():0.00}  line time: {gen.getCurrentLeftTime():0.00}  active nodes: {gen.getActiveNodes()}" );
-			var node = Player.NextGene();
-			if( node != null ) s.AppendLine( "next node: " + node.name + " at screen " + Camera.main.WorldToScreenPoint( node.transform.position ) );
 			var cam = Camera.main;
+			var node = Player.NextGene();
+			if( node != null ) s.AppendLine( "next node: " + node.name + " at screen " + cam.WorldToScreenPoint( node.transform.position ) );
 			s.AppendLine( "camera: " + cam.transform.position + " background " + cam.backgroundColor );
 			foreach( var j in Object.FindObjectsOfType<GeneJunction>() )
 			{
@@ -49,9 +49,6 @@ static class Display
 			}
 			foreach( var d in Object.FindObjectsOfType<DonutsIndicator>() ) s.AppendLine( $"donut timer: {(float)Build.Get( d, "mRate" ):0.00} at screen " + cam.WorldToScreenPoint( d.transform.position ) );
 			foreach( var w in Object.FindObjectsOfType<WaveControl>() ) s.AppendLine( $"wave {w.name}: turned {w.transform.eulerAngles.z:0} degrees, colour " + w.GetComponent<Renderer>().material.GetColor( "_ColorX" ) );
-		}
-		if( gen != null && Application.loadedLevelName == Scenes.Game )
-		{
 			var filter = GameManager.I.m_DockFilter;
 			s.AppendLine( $"mutation: {( GameManager.I.isMutation() ? "on" : "off" )}  GUI colour {Build.Get( GUIColorManager.I, "m_NowColor" )}" + ( filter.gameObject.activeInHierarchy ? "  dock filter " + filter.GetComponent<Image>().color : "" ) );
 			foreach( var r in Object.FindObjectsOfType<RankingNode>().OrderBy( r => r.ID ) )

@@ -57,13 +57,6 @@ static class MenuScene
 		return n;
 	}
 
-	static Gradient Fade( Color c )
-	{
-		var g = new Gradient();
-		g.SetKeys( new[] { new GradientColorKey( c, 0f ), new GradientColorKey( c, 1f ) }, new[] { new GradientAlphaKey( 1f, 0f ), new GradientAlphaKey( 0f, 1f ) } );
-		return g;
-	}
-
 	static TelopControl Telop( string name, GameObject pool, string sprite )
 	{
 		var t = UI( name, pool, typeof( TelopControl ) ).GetComponent<TelopControl>();
@@ -258,8 +251,8 @@ static class MenuScene
 			var slot = UI( "TimeEffect" + i, effects );
 			var te = UI( "TimeEffectText", slot, typeof( Text ), typeof( TimeEffect ) ).GetComponent<TimeEffect>();
 			te.m_MoveAnime = AnimationCurve.Linear( 0f, 1f, 1f, 0f );
-			B.Set( te, "m_ColorPlus", Fade( new Color( 50f / 255f, 50f / 255f, 50f / 255f ) ) );
-			B.Set( te, "m_ColorMinus", Fade( Color.red ) );
+			B.Set( te, "m_ColorPlus", B.FadeOut( new Color( 50f / 255f, 50f / 255f, 50f / 255f ) ) );
+			B.Set( te, "m_ColorMinus", B.FadeOut( Color.red ) );
 			slot.SetActive( false );
 		}
 

@@ -45,13 +45,6 @@ static class PlayScene
 	static Color Gray( float v ) { return new Color( v / 255f, v / 255f, v / 255f, 1f ); }
 	static Color Rgb( float r, float g, float b ) { return new Color( r / 255f, g / 255f, b / 255f, 1f ); }
 
-	static Gradient FadeOut( Color c )
-	{
-		var g = new Gradient();
-		g.SetKeys( new[] { new GradientColorKey( c, 0f ), new GradientColorKey( c, 1f ) }, new[] { new GradientAlphaKey( 1f, 0f ), new GradientAlphaKey( 0f, 1f ) } );
-		return g;
-	}
-
 	static GameObject SpriteObj( string name, Transform parent, string sprite )
 	{
 		var go = B.Obj( name, parent, typeof( SpriteRenderer ) );
@@ -127,7 +120,7 @@ static class PlayScene
 		var text = B.Obj( "ComboText", combo.transform, typeof( MeshRenderer ), typeof( TextMesh ) );
 		var fx = combo.GetComponent<ComboFX>();
 		var fxColors = new Gradient[Levels];
-		for( int i = 0; i < Levels; i++ ) fxColors[i] = FadeOut( i < 1 ? Gray( 50 ) : Gray( 240 ) );
+		for( int i = 0; i < Levels; i++ ) fxColors[i] = B.FadeOut( i < 1 ? Gray( 50 ) : Gray( 240 ) );
 		B.Set( fx, "mIsDestruct", true );
 		B.Set( fx, "mFXGradient", fxColors );
 		B.Set( fx, "mFXTimer", new GameTimer( 1f ) );

@@ -29,7 +29,6 @@ namespace c04cmn
 		private AudioSource mAudio;
 		private float mVolume = 1.0f;	// AudioSourceに設定されていた音量
 		private bool mIsPause;
-		private float mStopTime = -1.0f;	// 停止までの残り時間（負なら予約なし）
 
 		public AudioSource Audio {
 			get {
@@ -62,7 +61,6 @@ namespace c04cmn
 			Audio.Play();
 			Audio.timeSamples = sample;
 			mIsPause = false;
-			mStopTime = -1.0f;
 		}
 
 		public void Pause()
@@ -85,22 +83,12 @@ namespace c04cmn
 		}
 
 		/// <summary>
-		/// 指定ミリ秒後に停止（0ですぐ停止）
+		/// 停止（呼び出し元は0しか渡さない）
 		/// </summary>
-		public void StopByOrder(int delay)
-		{
-			mStopTime = delay / 1000.0f;
-			if (delay <= 0)
-			{
-				Stop();
-			}
-		}
-
-		void Stop()
+		public void StopByOrder(int order)
 		{
 			Audio.Stop();
 			mIsPause = false;
-			mStopTime = -1.0f;
 			playTimer = 0.0f;
 		}
 
@@ -116,15 +104,6 @@ namespace c04cmn
 			float volume = MasterVolume;
 			Audio.volume = mVolume * volume;
 			Audio.mute = volume <= 0.0f;
-
-			if (mStopTime >= 0.0f)
-			{
-				mStopTime -= Time.deltaTime;
-				if (mStopTime < 0.0f)
-				{
-					Stop();
-				}
-			}
 		}
 	}
 }

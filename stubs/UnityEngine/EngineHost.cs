@@ -121,10 +121,10 @@ namespace UnityEngine
 			return LiveObjects().SelectMany( go => go.m_Components.OfType<MonoBehaviour>().Where( b => b.m_Live ).ToArray() )
 				.OrderBy( b => ExecutionOrder.TryGetValue( b.GetType(), out var o ) ? o : 0 );
 		}
-		static void Each( string message, Func<MonoBehaviour, bool> filter = null )
+		static void Each( string message, Func<MonoBehaviour, bool> filter, params object[] args )
 		{
 			foreach( var b in LiveBehaviours().ToArray() )
-				if( b.m_Live && !b.m_Destroyed && ( filter == null || filter( b ) ) ) Messages.Send( b, message );
+				if( b.m_Live && !b.m_Destroyed && ( filter == null || filter( b ) ) ) Messages.Send( b, message, args );
 		}
 
 		// One frame: input and clock, scene loads, Start, Update, LateUpdate, FixedUpdate, audio, cameras, destroys.
@@ -153,10 +153,6 @@ namespace UnityEngine
 		}
 
 		public static void ApplicationPause( bool pause ) { Each( "OnApplicationPause", null, pause ); }
-		static void Each( string message, Func<MonoBehaviour, bool> filter, params object[] args )
-		{
-			foreach( var b in LiveBehaviours().ToArray() ) if( b.m_Live ) Messages.Send( b, message, args );
-		}
 
 		public static void SetTouches( params Touch[] touches ) { Input.SetTouches( touches ); }
 		public static void SetMouse( Vector3 position, bool down ) { Input.SetMouse( position, down ); }
