@@ -51,8 +51,10 @@ static class Display
 			foreach( var w in Object.FindObjectsOfType<WaveControl>() ) s.AppendLine( $"wave {w.name}: turned {w.transform.eulerAngles.z:0} degrees, colour " + w.GetComponent<Renderer>().material.GetColor( "_ColorX" ) );
 			var filter = GameManager.I.m_DockFilter;
 			s.AppendLine( $"mutation: {( GameManager.I.isMutation() ? "on" : "off" )}  GUI colour {Build.Get( GUIColorManager.I, "m_NowColor" )}" + ( filter.gameObject.activeInHierarchy ? "  dock filter " + filter.GetComponent<Image>().color : "" ) );
-			foreach( var r in Object.FindObjectsOfType<RankingNode>().OrderBy( r => r.ID ) )
-				s.AppendLine( $"ranking row {r.ID + 1}: {r.m_UserName.text}  score {r.m_Score.Number}  nodes {r.m_Node.Number}{( r.RankIn ? "  flashing" : "" )}" );
+			// Rows in the order they stand on screen (a row's ID is the saved entry it opens).
+			foreach( var rows in Object.FindObjectsOfType<RankingCreater>().Select( c => c.GetRankingNodes() ) )
+				for( int i = 0; i < rows.Length; i++ )
+					s.AppendLine( $"ranking row {i + 1}: {rows[i].m_UserName.text}  score {rows[i].m_Score.Number}  nodes {rows[i].m_Node.Number}{( rows[i].RankIn ? "  flashing" : "" )}" );
 			var table = GameManager.I.GetGeneTable;
 			foreach( var c in Object.FindObjectsOfType<ScrollController>() )
 			{

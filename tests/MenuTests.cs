@@ -58,6 +58,13 @@ public class MenuTests
 		s = Show( p );
 		Assert.Contains( "ranking row 1: Old  score 100  nodes 50", s );
 		Assert.Contains( $"ranking row 2: GeneGene  score {score}  nodes 1  flashing", s );
+		Assert.True( p.Click( "RankingNode(Clone)", 1 ) );	// the row shown, not row 1 of the score view
+		p.Wait( 0.5f );
+		s = Show( p );
+		Assert.Contains( "text Canvas/Menu/ScreenChange/Result/ResultScore: 000,100", s );
+		Assert.Contains( "text Canvas/Menu/ScreenChange/Result/ResultNode: 050", s );
+		Assert.True( p.Click( "RankingBackButton" ) );
+		p.Frames( 1 );
 		Assert.True( p.Click( "ScoreSortButton" ) );
 		Assert.Contains( mine, Show( p ) );
 	}

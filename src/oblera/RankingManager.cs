@@ -161,8 +161,8 @@ namespace oblera
         }
 
         /// <summary>
-        /// Opens the result screen for a saved row; index is a rank in saved order, the same order
-        /// as the score board.
+        /// Opens the result screen for a saved row; index is the row's position in saved order,
+        /// which each draw gives the row it shows.
         /// </summary>
         public void CallResult(int index)
         {
@@ -189,6 +189,7 @@ namespace oblera
         {
             //データを読める形に
             List<RankingParam> param = LoadParam();
+            List<RankingParam> saved = new List<RankingParam>(param);
             // Loading comes before this check, but nothing is redrawn while the tweet button
             // reports released.
             if (m_twitterButton != null)
@@ -226,6 +227,7 @@ namespace oblera
                 }
 
                 m_Content.GetRankingNode(i).UpdateParam(tempStr, param[i].Score, param[i].Node);
+                m_Content.GetRankingNode(i).ID = saved.IndexOf(param[i]);
             }
 
             //しっくりくる場所に光らせる
@@ -267,6 +269,7 @@ namespace oblera
         {
             //データを読める形に
             List<RankingParam> param = LoadParam();
+            List<RankingParam> saved = new List<RankingParam>(param);
 
             // バブルソート   
             // Listを左端から見ていき要素数-1 回比較を繰り返す
@@ -276,8 +279,8 @@ namespace oblera
             {
                 for (int j = param.Count - 1; j > i; j--)
                 {
-                    // Descending by node count; Score ranks are left in saved order, so this view
-                    // is not written back.
+                    // Descending by node count; only the view is reordered, saved rows stay in
+                    // score order and each row keeps its saved index.
                     if (param[j].Node > param[j - 1].Node)
                     {
                         RankingParam temp = param[j];
@@ -299,6 +302,7 @@ namespace oblera
                 }
 
                 m_Content.GetRankingNode(i).UpdateParam(tempStr, param[i].Score, param[i].Node);
+                m_Content.GetRankingNode(i).ID = saved.IndexOf(param[i]);
             }
 
             //しっくりくる場所に光らせる

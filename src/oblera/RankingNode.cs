@@ -29,8 +29,7 @@ namespace oblera
             //クリックしたら、リザルト情報を呼び出す。
             GetComponent<Button>().onClick.AddListener(() =>
                 {
-                    // ID is read at click time, so it must be set to this row's rank index before
-                    // the first click.
+                    // ID is read at click time: the saved index of the row this node shows now.
                     RankingManager.I.CallResult(ID);
                 }
             );
