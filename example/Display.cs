@@ -8,9 +8,11 @@ using oblera;
 static class Display
 {
 	// Active, not shrunk to nothing, and not part of a node (nodes get a line of their own).
-	static bool Shown( GameObject g )
+	static bool Shown( GameObject g ) { return Visible( g ) && !InNode( g ); }
+	// Active and not shrunk to nothing: what a touch on the screen could reach.
+	public static bool Visible( GameObject g )
 	{
-		if( !g.activeInHierarchy || InNode( g ) ) return false;
+		if( !g.activeInHierarchy ) return false;
 		for( var t = g.transform; t != null; t = t.parent ) if( t.localScale.x == 0 || t.localScale.y == 0 ) return false;
 		return true;
 	}

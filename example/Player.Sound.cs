@@ -33,6 +33,7 @@ public partial class Player
 		var name = Enum.GetNames( typeof( Species ) ).FirstOrDefault( n => string.Equals( n, kind, StringComparison.OrdinalIgnoreCase ) );
 		if( name == null || !( freq > 0 && freq * 2 < 44100 / 2 ) )
 			return "filter " + string.Join( "|", Enum.GetNames( typeof( Species ) ) ) + " FREQ (0 < FREQ < 11025)";
+		if( Application.loadedLevelName != Scenes.Game ) return "no sound tree to filter in before the game scene";
 		var se = Sound.Controller.GetSoundGroup( "SEManager" ).transform;
 		var go = Build.Obj( "FilterTone", se, typeof( AudioSource ) );
 		var source = go.GetComponent<AudioSource>();

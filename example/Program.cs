@@ -66,7 +66,7 @@ public partial class Player
 	// The button by name; index picks among same-named ones (1: the first), as the game's rows and carousel nodes are.
 	public bool Click( string name, int index = 1 )
 	{
-		var button = EngineHost.SceneObjects.Where( g => g.name == name && g.activeInHierarchy ).Select( g => g.GetComponent<Button>() ).Where( b => b != null ).Skip( index - 1 ).FirstOrDefault();
+		var button = EngineHost.SceneObjects.Where( g => g.name == name && Display.Visible( g ) ).Select( g => g.GetComponent<Button>() ).Where( b => b != null ).Skip( index - 1 ).FirstOrDefault();
 		if( button == null ) return ClickSprite( name );
 		// A canvas whose raycaster is off lets no click through (the credits turn the menu canvas's off).
 		for( var t = button.transform; t != null; t = t.parent ) if( t.GetComponent<GraphicRaycaster>() != null && !t.GetComponent<GraphicRaycaster>().enabled ) return false;
@@ -81,7 +81,7 @@ public partial class Player
 	// Typing into the name field: focus, the edit, then the end of editing.
 	public bool Type( string text )
 	{
-		var field = EngineHost.SceneObjects.Where( g => g.activeInHierarchy ).Select( g => g.GetComponent<InputField>() ).FirstOrDefault( f => f != null );
+		var field = EngineHost.SceneObjects.Where( g => Display.Visible( g ) ).Select( g => g.GetComponent<InputField>() ).FirstOrDefault( f => f != null );
 		if( field == null ) return false;
 		field.ActivateInputField();
 		Frames( 2 );
@@ -136,7 +136,9 @@ public partial class Player
 		while( ( line = Console.ReadLine() ) != null )
 		{
 			if( line.Trim() == "quit" ) break;
-			var output = player.Do( line );
+			string output;
+			try { output = player.Do( line ); }
+			catch( FormatException ) { output = "a number in the command can't be read: " + line.Trim(); }
 			if( output != "" ) Console.WriteLine( output );
 		}
 		return 0;

@@ -98,6 +98,9 @@ public class MenuTests
 		p.Wait( 1f );
 		Assert.DoesNotContain( Show( p ), l => l.Contains( "Credits" ) );
 		Assert.True( p.Click( "BackButton" ) );
+		p.Wait( 1f );
+		Assert.False( p.Click( "BGM" ) );	// the Option screen is left shrunk to nothing, out of a touch's reach
+		Assert.Contains( Show( p ), l => l.StartsWith( "sound group BGMManager: mute on" ) );
 
 		p = Game.Start( prefs: prefs );
 		s = Show( p );
