@@ -37,7 +37,7 @@ public partial class Player
 		var se = Sound.Controller.GetSoundGroup( "SEManager" ).transform;
 		var go = Build.Obj( "FilterTone", se, typeof( AudioSource ) );
 		var source = go.GetComponent<AudioSource>();
-		source.clip = Tone( freq / 2 );	// the filter takes its rate and channels from the clip when it wakes
+		source.clip = Tone( freq / 2 );	// the filter takes its channels from the clip when it wakes
 		var player = go.AddComponent<SoundPlayer>();
 		var filter = go.AddComponent<SoundFilter>();
 		filter.Filter = (Species)Enum.Parse( typeof( Species ), name );

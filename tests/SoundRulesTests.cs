@@ -11,20 +11,21 @@ public class SoundRulesTests
 {
 	const int Rate = 44100;
 
-	// A source playing one tone per channel (0: silence) through a low-pass SoundFilter turned to the kind while it plays;
-	// returns each channel's gain after 0.5 s.
-	static double[] Gains( Species kind, float f0, params float[] tones )
+	// A clip at clipRate playing one tone per channel (0: silence) through a low-pass SoundFilter turned to the kind while it
+	// plays, on an output at Rate with outputChannels (0: the clip's); returns each output channel's gain after 0.5 s.
+	static double[] Gains( Species kind, float f0, int clipRate, int outputChannels, params float[] tones )
 	{
 		Engine.Fresh();
-		int ch = tones.Length, n = Rate * 2;
+		EngineHost.SetAudioOutput( Rate, outputChannels );
+		int ch = tones.Length, n = clipRate * 2, och = outputChannels > 0 ? outputChannels : ch;
 		var data = new float[n * ch];
-		for( int i = 0; i < n; i++ ) for( int c = 0; c < ch; c++ ) data[i * ch + c] = (float)( 0.5 * Math.Sin( 2 * Math.PI * tones[c] * i / Rate ) );
+		for( int i = 0; i < n; i++ ) for( int c = 0; c < ch; c++ ) data[i * ch + c] = (float)( 0.5 * Math.Sin( 2 * Math.PI * tones[c] * i / clipRate ) );
 		AudioSource source = null;
 		SoundFilter filter = null;
 		EngineHost.RegisterScene( "tone", () =>
 		{
 			source = new GameObject( "Tone" ).AddComponent<AudioSource>();
-			source.clip = AudioClip.Create( "tone", n, ch, Rate, false );
+			source.clip = AudioClip.Create( "tone", n, ch, clipRate, false );
 			source.clip.SetData( data, 0 );
 			filter = source.gameObject.AddComponent<SoundFilter>();
 			filter.freq = f0;
@@ -35,19 +36,18 @@ public class SoundRulesTests
 		EngineHost.Step();
 		filter.Filter = kind;
 		for( int k = 0; k < 30; k++ ) EngineHost.Step();
-		double[] inSum = new double[ch], outSum = new double[ch];
+		double[] inSum = new double[och], outSum = new double[och];
 		for( int k = 0; k < 30; k++ )
 		{
-			int from = source.timeSamples;
 			EngineHost.Step();
 			var output = source.m_LastOutput;
 			for( int i = 0; i < output.Length; i++ )
 			{
-				inSum[i % ch] += Math.Pow( data[from * ch + i], 2 );
-				outSum[i % ch] += Math.Pow( output[i], 2 );
+				inSum[i % och] += tones[i % och % ch] == 0 ? 0 : 0.125;	// a tone of amplitude 0.5 has mean square 0.125
+				outSum[i % och] += Math.Pow( output[i], 2 );
 			}
 		}
-		return Enumerable.Range( 0, ch ).Select( c => inSum[c] == 0 ? outSum[c] : Math.Sqrt( outSum[c] / inSum[c] ) ).ToArray();
+		return Enumerable.Range( 0, och ).Select( c => inSum[c] == 0 ? outSum[c] : Math.Sqrt( outSum[c] / inSum[c] ) ).ToArray();
 	}
 
 	// The cookbook's analogue prototypes at the frequency the bilinear transform maps f to (q 1, bandwidth 1 octave).
@@ -75,7 +75,7 @@ public class SoundRulesTests
 		var tones = new[] { 250f, 700f, 1000f, 1500f, 4000f };
 		foreach( Species kind in Enum.GetValues( typeof( Species ) ) )
 		{
-			var gains = Gains( kind, 1000f, tones );
+			var gains = Gains( kind, 1000f, Rate, 0, tones );
 			for( int c = 0; c < tones.Length; c++ ) Assert.True( Math.Abs( gains[c] - Textbook( kind, tones[c], 1000, 6 ) ) < 0.01, $"{kind} at {tones[c]} Hz: {gains[c]}" );
 		}
 	}
@@ -83,10 +83,19 @@ public class SoundRulesTests
 	[Fact]
 	public void EachChannelKeepsItsOwnHistory()
 	{
-		var gains = Gains( Species.LowPass, 1000f, 500f, 0f, 2000f );
+		var gains = Gains( Species.LowPass, 1000f, Rate, 0, 500f, 0f, 2000f );
 		Assert.Equal( 0, gains[1] );
 		Assert.Equal( Textbook( Species.LowPass, 500, 1000, 0 ), gains[0], 2 );
 		Assert.Equal( Textbook( Species.LowPass, 2000, 1000, 0 ), gains[2], 2 );
+	}
+
+	[Fact]
+	public void MonoClipAtHalfRateIsFilteredOnEachOutputChannelAtTheOutputRate()
+	{
+		var gains = Gains( Species.LowPass, 1000f, Rate / 2, 2, 2000f );
+		Assert.Empty( EngineHost.Errors );
+		Assert.Equal( 2, gains.Length );
+		foreach( var gain in gains ) Assert.True( Math.Abs( gain - Textbook( Species.LowPass, 2000, 1000, 0 ) ) < 0.01, $"gain {gain}" );
 	}
 
 	[Fact]

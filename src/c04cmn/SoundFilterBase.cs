@@ -53,9 +53,8 @@ namespace c04cmn
         //初期化
         void Awake()
         {
-			// The clip's sample rate stands in for the output rate. w0 is only right when the two
-			// match.
-			mSamplerate = audio.clip.frequency;
+			// The filter runs on the mixer's output, so w0 is taken at the output rate, not the clip's.
+			mSamplerate = AudioSettings.outputSampleRate;
 
 			// Must run before the first OnAudioFilterRead so the coefficients are never all zero.
 			setVariables();
@@ -80,8 +79,15 @@ namespace c04cmn
 				setVariables();
 			}
             // Data is interleaved: frame i holds channels samples, so i steps by channels. The
-            // history arrays are sized from the clip's channel count and must be at least as long
-            // as channels.
+            // output's channels can differ from the clip's (a mono clip on stereo output), so the
+            // history arrays follow channels.
+            if (in1.Length != channels)
+            {
+                in1  = new float[channels];
+                in2  = new float[channels];
+                out1 = new float[channels];
+                out2 = new float[channels];
+            }
             for (int i = 0; i < data.Length; i += channels)
             {
                 for (int j=0 ; j<channels ; j++)

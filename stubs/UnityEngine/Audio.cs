@@ -20,7 +20,15 @@ namespace UnityEngine
 		internal float Sample( int frame, int channel ) { return samples == 0 ? 0 : m_Data[( frame % samples ) * channels + channel]; }
 	}
 
-	// Each frame a playing source moves its clock on and hands that stretch of samples to OnAudioFilterRead on its object.
+	// The mixer's output: its rate, and its channels (0: each source keeps its clip's own), both set by the host.
+	public static class AudioSettings
+	{
+		public static int outputSampleRate { get; private set; } = 44100;
+		internal static int s_Channels;
+		internal static void Set( int rate, int channels ) { outputSampleRate = rate; s_Channels = channels; }
+	}
+
+	// Each frame a playing source moves its clock on and hands that stretch, at the mixer's rate and channels, to OnAudioFilterRead on its object.
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
@@ -46,15 +54,16 @@ namespace UnityEngine
 		internal void Advance( float dt )
 		{
 			if( !isPlaying || clip == null || !gameObject.activeInHierarchy ) return;
-			int count = (int)Math.Round( dt * clip.frequency ), ch = clip.channels;
+			int rate = AudioSettings.outputSampleRate, count = (int)Math.Round( dt * rate );
+			int ch = AudioSettings.s_Channels > 0 ? AudioSettings.s_Channels : clip.channels;
 			var data = new float[count * ch];
 			for( int i = 0; i < count; i++ )
 			{
-				int frame = m_TimeSamples + i;
+				int frame = m_TimeSamples + (int)( (long)i * clip.frequency / rate );
 				if( frame >= clip.samples && !loop ) break;
-				for( int c = 0; c < ch; c++ ) data[i * ch + c] = clip.Sample( frame, c );
+				for( int c = 0; c < ch; c++ ) data[i * ch + c] = clip.Sample( frame, c % clip.channels );
 			}
-			m_TimeSamples += count;
+			m_TimeSamples += (int)Math.Round( dt * clip.frequency );
 			if( m_TimeSamples >= clip.samples )
 			{
 				if( loop ) m_TimeSamples %= Math.Max( 1, clip.samples );

@@ -30,7 +30,7 @@ namespace UnityEngine
 			s_Objects.Clear(); s_Scenes.Clear(); s_Resources.Clear(); s_PendingDestroy.Clear(); s_Loads.Clear();
 			s_Deferring = 0; s_Prefabs = false; s_LoadedLevel = "";
 			OpenedUrls.Clear(); Errors.Clear(); ExecutionOrder.Clear();
-			Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); Screen.Set( 640, 960 );
+			Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); Screen.Set( 640, 960 ); AudioSettings.Set( 44100, 0 );
 			Platform = RuntimePlatform.WindowsPlayer;
 			Random.InitState( 0 );
 		}
@@ -157,6 +157,7 @@ namespace UnityEngine
 		public static void SetTouches( params Touch[] touches ) { Input.SetTouches( touches ); }
 		public static void SetMouse( Vector3 position, bool down ) { Input.SetMouse( position, down ); }
 		public static void SetScreen( int width, int height ) { Screen.Set( width, height ); }
+		public static void SetAudioOutput( int rate, int channels ) { AudioSettings.Set( rate, channels ); }
 
 		internal static void Activate( AsyncOperation op, string scene )
 		{
