@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 
 // Helpers the example uses to build the game's scenes in code, as the engine's scene files would hold them.
-static class Build
+public static class Build
 {
 	// A new object under parent (null: scene root), with the given components added in order.
 	public static GameObject Obj( string name, Transform parent, params Type[] components )

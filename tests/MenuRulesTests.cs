@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using oblera;
 using UnityEngine;
@@ -79,7 +80,7 @@ public class MenuRulesTests
 		p.Do( "type Ab-1 2!é" );
 		Assert.Equal( "Ab12", PlayerPrefs.GetString( PrefKeys.PlayerName ) );
 		p.Do( "type" );
-		Assert.Equal( "GeneGene", PlayerPrefs.GetString( PrefKeys.PlayerName ) );
+		Assert.Equal( "Ab12", PlayerPrefs.GetString( PrefKeys.PlayerName ) );
 
 		var field = Player.Find<InputField>( "NameInput" );
 		field.ActivateInputField();
@@ -148,5 +149,21 @@ public class MenuRulesTests
 		Assert.True( GameManager.I.isMutation() );
 		p.Do( "tap" );
 		Assert.Equal( SceneManager.eSceneName.InGame, SceneManager.NowScene );
+	}
+
+	[Fact]
+	public void GUIColourSetAtOnceGivesReversedPartsTheOtherColour()
+	{
+		Engine.Fresh();
+		var colors = new GameObject( "Colors" ).AddComponent<GUIColorManager>();
+		var normal = new GameObject( "Normal" ).AddComponent<Text>();
+		var reversed = new GameObject( "Reversed" ).AddComponent<Text>();
+		Build.Set( colors, "m_Objects", new List<GUIObject> { new GUIObject { Object = normal.gameObject }, new GUIObject { IsChangeReverse = true, Object = reversed.gameObject } } );
+		colors.ChangeColor( true );
+		Assert.Equal( Color.white, normal.color );
+		Assert.Equal( Color.black, reversed.color );
+		colors.ChangeColor( false );
+		Assert.Equal( Color.black, normal.color );
+		Assert.Equal( Color.white, reversed.color );
 	}
 }

@@ -71,6 +71,20 @@ public class PublisherRulesTests
 		Engine.Touch( 0, at.x + 40f, at.y, TouchPhase.Moved );
 		Engine.Touch( 0, at.x + 40f, at.y, TouchPhase.Ended );
 
+		// A reset lets go of the held button alone: one not pressed keeps its size and colour.
+		var idle = new GameObject( "IdleScaleButton" );
+		idle.transform.position = new Vector3( 1000f, 1000f, 0f );
+		var idleColor = new Color( 0.5f, 0.5f, 0.5f );
+		idle.AddComponent<SpriteRenderer>().color = idleColor;
+		idle.AddComponent<BoxCollider2D>();
+		idle.AddComponent<GUIButton>();
+		Engine.Touch( 0, at.x, at.y, TouchPhase.Began );
+		GUIButton.ResetButton();
+		Assert.Equal( "SpriteTweetButton", sprite.sprite.name );
+		Assert.Equal( Vector3.one, idle.transform.localScale );
+		Assert.Equal( idleColor, idle.GetComponent<SpriteRenderer>().color );
+		Engine.Touch( 0, at.x, at.y, TouchPhase.Ended );
+
 		// Buttons disabled while one is held: it lets go of its finger, and its release sends nothing.
 		Engine.Touch( 0, at.x, at.y, TouchPhase.Began );
 		Assert.Equal( "TweetPushed", sprite.sprite.name );

@@ -1,9 +1,12 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using oblera;
 using UnityEngine;
 using Xunit;
 
-// The rules a round rests on: the score formula, the level and the time pool, the ranking merge.
+// The rules a round rests on: the score formula, the level and the time pool, the ranking merge, the side batches;
+// and the play screen's parts: how its animations stop and end, the dotted line's ribbon, the time effect's digits.
 public class RoundRulesTests
 {
 	static void Hit( Player p ) { for( int i = 0; i < 300 && p.Do( "tap" ) != ""; i++ ) p.Frames( 1 ); }
@@ -109,5 +112,87 @@ public class RoundRulesTests
 		Assert.Equal( 0, ranking.UpdateParam() );
 		Assert.Equal( new[] { 500, 450, 400, 300, 300 }, Board() );
 		Assert.Equal( 0.5f, PlayerPrefs.GetFloat( PrefKeys.RankingAverage + 1 ) );
+	}
+
+	[Fact]
+	public void SideBatchesLeaveTheWholeAnchorColumnFree()
+	{
+		var p = Game.Start();
+		p.Do( "tap" );
+		var gen = GeneGenerator.I;
+		var generate = typeof( GeneGenerator ).GetMethod( "GeneGenerate", BindingFlags.Instance | BindingFlags.NonPublic );
+		var active = (List<GameObject>)Build.Get( gen, "mActiveGenes" );
+		foreach( var side in new[] { GeneGenerator.DIRECTION.LEFT, GeneGenerator.DIRECTION.RIGHT } )
+		{
+			gen.changeDirection( side );
+			for( int k = 0; k < 10; k++ )
+			{
+				int before = active.Count;
+				generate.Invoke( gen, new object[] { Vector3.zero } );
+				// Back in the grid's frame a cell sits 30 apart in x; the anchor column is at 0, give or take the 5 of jitter.
+				var back = Quaternion.Inverse( Quaternion.Euler( 0f, 0f, gen.RotationAngle ) );
+				foreach( var g in active.Skip( before ) ) Assert.True( Mathf.Abs( ( back * g.transform.position ).x ) > 15f, $"{side}: {g.transform.position}" );
+			}
+		}
+	}
+
+	[Fact]
+	public void AnimatedPartsStopAndEndAsTheirSettingsSay()
+	{
+		var p = Game.Start();
+		// The donut timer shows once the line time is spent; the hit stops it with a reset, and it stays stopped even
+		// set to play on awake.
+		var donut = (DonutsTimer)Build.Get( GeneGenerator.I, "mDonutsTimer" );
+		p.Do( "tap" );
+		for( int i = 0; i < 300 && !donut.isPlaying(); i++ ) p.Frames( 1 );
+		Build.Set( donut, "mIsPlayOnAwake", true );
+		Hit( p );
+		Assert.False( donut.isPlaying() );
+
+		// A missed node's fragments fly off for a second, then go inactive back in their start pose.
+		for( int i = 0; i < 120 && Player.NextGene() == null; i++ ) p.Frames( 1 );
+		var fragments = Player.NextGene().GetComponentsInChildren<TransformAccelerator>().Select( a => a.transform ).ToArray();
+		var scale = fragments[0].localScale;
+		Player.NextGene().GetComponent<GeneJunction>().setDelete();
+		p.Wait( 1.2f );
+		Assert.All( fragments, f => Assert.False( f.gameObject.activeSelf ) );
+		Assert.All( fragments, f => Assert.Equal( scale, f.localScale ) );
+
+		// A one-shot that does nothing at its end keeps its last pose.
+		var rise = new GameObject( "Rise" );
+		rise.transform.position = new Vector3( 5f, 0f, 0f );
+		var anim = rise.AddComponent<TransformAnimator>();
+		foreach( var f in new[] { "mYPositionCurve", "mZPositionCurve", "mXRotationCurve", "mYRotationCurve", "mZRotationCurve" } ) Build.Set( anim, f, new AnimationCurve() );
+		Build.Set( anim, "mXPositionCurve", AnimationCurve.Linear( 0f, 0f, 1f, 10f ) );
+		Build.Set( anim, "mIsLoop", false );
+		Build.Set( anim, "mEndType", TransformAnimator.OnEndType.DoNothing );
+		p.Wait( 1.5f );
+		Assert.Equal( 15f, rise.transform.position.x, 3 );
+	}
+
+	[Fact]
+	public void DottedLineIsARibbonFromItsFirstFrameAndLetsGoOfTheMeshesItDrops()
+	{
+		var p = Game.Start();
+		var filter = Object.FindObjectOfType<DottedLine>().GetComponent<MeshFilter>();
+		var line = filter.GetComponent<MeshLineRenderer>();
+		// On the title the line is empty and cleared each frame: the mesh it drops is destroyed.
+		var dropped = filter.sharedMesh;
+		p.Frames( 2 );
+		Assert.False( dropped );
+		// A new line starts with both ends together and grows: shorter than its sample step it is still one segment.
+		p.Do( "tap" );
+		for( int i = 0; i < 300 && !( filter.GetComponent<MeshRenderer>().enabled && line.Checkpoint.Length == 2 ); i++ ) p.Frames( 1 );
+		var vertices = filter.sharedMesh.vertices;
+		Assert.Equal( 4, vertices.Length );
+		Assert.DoesNotContain( vertices, v => float.IsNaN( v.x ) );
+	}
+
+	[Fact]
+	public void TimeEffectShowsTwoDecimalsWhateverTheWholeDigits()
+	{
+		var p = Game.Start();
+		TimeEffectManager.I.PlayEffect( 12.34f );
+		Assert.Contains( "TimeEffectText: ;12:34", p.Do( "show" ) );
 	}
 }

@@ -74,6 +74,7 @@ public class RoundTests
 		Assert.Contains( "TimeEffectText: <03:00\n", s );
 
 		Hit( p );
+		float react = gen.getLastReactTime();
 		s = p.Do( "show" );
 		Assert.Contains( "nodes: 2  misses: 1  level: 1  combo: 1", s );
 		Assert.Contains( "relay line: 3 points", s );
@@ -103,6 +104,8 @@ public class RoundTests
 		Assert.Contains( "NewRecordScore", s );
 		Assert.Equal( score, PlayerPrefs.GetInt( PrefKeys.RankingScore + 0 ) );
 		Assert.Equal( 2, PlayerPrefs.GetInt( PrefKeys.RankingNode + 0 ) );
+		// The average is over the reactions after the start tap, here the one hit.
+		Assert.Equal( react, PlayerPrefs.GetFloat( PrefKeys.RankingAverage + 0 ), 3 );
 	}
 
 	[Fact]

@@ -501,12 +501,13 @@ namespace oblera
 		///+----------------------------------------------------------
 		public void Reset()
 		{
-            // Clears only the saved values. Encounter then reads the in-memory list, and
-            // Initialize reloads it afterward.
+            // Clears the saved values and reloads them, so Encounter unlocks the first launch
+            // again; Initialize then hands the list to the nodes.
             for (int i = 0; i < m_AchiveList.Count; ++i)
             {
                 PlayerPrefs.SetFloat(PrefKeys.Achievement + i, 0.0f);
             }
+            Load();
             Encounter();
             Initialize();
 			Singleton<TelopManager>.I.PlayTelop();

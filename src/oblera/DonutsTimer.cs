@@ -147,11 +147,11 @@ namespace oblera
 		//停止
 		public void Stop( bool isReset )
 		{
-			Stop();
 			if ( isReset )
 			{
 				Reset();
 			}
+			Stop();
 		}
 
 		public void SetTimer( float limit )

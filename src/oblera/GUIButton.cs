@@ -152,8 +152,7 @@ public class GUIButton : MonoBehaviour
 	}
 
     /// <summary>
-    /// Called for every button by ResetButton, even ones not pressed; SCALE buttons then grow by
-    /// pushScale, so it should only run on pressed buttons.
+    /// Only for a pressed button: on others SCALE buttons would grow by pushScale.
     /// </summary>
     void OnReset()
     {
@@ -189,7 +188,7 @@ public class GUIButton : MonoBehaviour
     {
         foreach (var target in mTargets)
         {
-            target.OnReset();
+            if (target.mIsPush) target.OnReset();
         }
     }
 

@@ -194,9 +194,8 @@ namespace oblera {
 			// 指定した色とを逆の色を代入するために...
 			m_NowColor = color;
 			
-			// Reverse picks the sub colour when all of r, g and b are under 0.5, otherwise the
-			// main colour; black gives sub and white gives main.
-			m_ReverseColor = ( color.r < 0.5f && color.g < 0.5f && color.b < 0.5f ) ? m_SubColor : m_MainColor;
+			// Reverse is the other one of the main and sub colours.
+			m_ReverseColor = ( color == m_MainColor ) ? m_SubColor : m_MainColor;
 			
 			m_Objects.ForEach((GUIObject objs) =>
 			{

@@ -668,7 +668,7 @@ namespace oblera
 			if (Direction == DIRECTION.FORWARD)
 			{
 				// Forward batches get a random tilt of up to 30 degrees on top of the camera roll.
-				RotationAngle = Mathf.Clamp(Random.Range(0.0f, 30.0f) + Camera.main.transform.eulerAngles.z, 0, 360);
+				RotationAngle = (Random.Range(0.0f, 30.0f) + Camera.main.transform.eulerAngles.z) % 360.0f;
 			}
 
 			CameraOffset = mActivateCameraOffset;
@@ -716,14 +716,14 @@ namespace oblera
 					break;
 				case DIRECTION.LEFT:
 					centorPosition = new Vector2(gridWidth - 1, gridHeight / 2);
-					for (int i = 0; i < gridWidth; i++)
+					for (int i = 0; i < gridHeight; i++)
 					{
 						grid.Remove(new Vector2(gridWidth - 1, i));
 					}
 					break;
 				case DIRECTION.RIGHT:
 					centorPosition = new Vector2(0, gridHeight / 2);
-					for (int i = 0; i < gridWidth; i++)
+					for (int i = 0; i < gridHeight; i++)
 					{
 						grid.Remove(new Vector2(0, i));
 					}

@@ -75,8 +75,7 @@ namespace oblera
         public void Reset(){
             int Count = transform.childCount;
             GameObject obj = null;
-            // Count - 1 leaves the last child untouched.
-            for(int i = 0;i < Count -1; i++ ){
+            for(int i = 0;i < Count; i++ ){
 
                 obj = transform.GetChild(i).transform.gameObject;
                 if(obj.activeInHierarchy){

@@ -60,9 +60,9 @@ namespace oblera
             }
             else
             {
-                // No material is made here but the component stays, so OnRenderImage would throw
-                // on shaderMat.
+                // No material can be made, so the component goes as when the render is missing.
                 Debug.Log("マテリアルIDエッジシェーダが存在しません。");
+                Destroy(this);
             }
         }
 

@@ -98,7 +98,7 @@ namespace oblera
 
         void Update()
         {
-            // With fewer than two checkpoints the mesh is dropped on every frame, and Clear also
+            // With fewer than two checkpoints the mesh is replaced on every frame, and Clear also
             // empties Checkpoint.
             if (Checkpoint.Length < _MeshGeneratemPositions)
             {
@@ -127,7 +127,7 @@ namespace oblera
             List<Vector3> tmpPos = new List<Vector3>();
 
             // Detail is samples per unit of length; Detail 2 gives a sample every 0.5 units.
-            // Detail 0 makes interval infinite.
+            // Detail 0 makes interval infinite, which still leaves the one segment below.
             float interval = 1f / Detail;
             Spline CheckpointSpline = new Spline(Checkpoint);
             // Total length is the sum of straight chords between checkpoints, not the curve
@@ -138,9 +138,9 @@ namespace oblera
                 total += Vector3.Magnitude(Checkpoint[i] - Checkpoint[i + 1]);
             }
 
-            // A total of 3.4 with interval 0.5 gives 6 steps and 7 points. If total is shorter
-            // than interval, splineNum is 0 and i / 0 yields NaN positions.
-            int splineNum = (int)(total / interval);
+            // A total of 3.4 with interval 0.5 gives 6 steps and 7 points. A path shorter than
+            // interval still gets one step, its two ends.
+            int splineNum = Mathf.Max((int)(total / interval), 1);
             for (int i = 0; i <= splineNum; i++)
             {
                 tmpPos.Add(CheckpointSpline.CalcPosition((float)i / (float)splineNum));
@@ -178,7 +178,7 @@ namespace oblera
                     Quaternion tmpDir = CalcDirectionByType(mPositions[i], mPositions[i + 1]);
                     // Interior points average the incoming and outgoing orientations, halfway, so
                     // joints between segments do not kink.
-                    tmpDirection[i] = Quaternion.Lerp(tmpDirection[i - 1], tmpDir, 0.5f);
+                    tmpDirection[i] = Quaternion.Lerp(CalcDirectionByType(mPositions[i - 1], mPositions[i]), tmpDir, 0.5f);
                 }
             }
             for (int i = 0; i < mPositions.Length - 1; i++)
@@ -280,6 +280,9 @@ namespace oblera
                 // Reading mFilter.mesh makes Unity give this renderer its own mesh instance when
                 // the shared mesh is used elsewhere.
                 Mesh tmpMesh = mFilter.mesh;
+                // Cleared first: a smaller vertex array is refused while the old triangles still
+                // index past it.
+                tmpMesh.Clear();
                 tmpMesh.vertices = mVertices;
                 tmpMesh.uv = mUV;
                 tmpMesh.triangles = tmpTrianglesIndex;
@@ -293,8 +296,8 @@ namespace oblera
         }
 
         /// <summary>
-        /// Also wipes all checkpoints. Returns at once when no shared mesh is assigned, so a second
-        /// call does nothing.
+        /// Also wipes all checkpoints. Returns at once when no shared mesh is assigned. The mesh it
+        /// lets go of is destroyed, as updateMesh gives the filter a new one.
         /// </summary>
         public void Clear()
         {
@@ -303,6 +306,7 @@ namespace oblera
                 return;
             }
 
+            Destroy(mFilter.sharedMesh);
             mFilter.sharedMesh = null;
             Checkpoint = new Vector3[0];
             // A one-element array is below the four-vertex minimum, so updateMesh takes the

@@ -116,9 +116,9 @@ namespace oblera
             // 文字が空なら、元の文字に戻す
             if (m_InputField.text == string.Empty)
             {
-                // An emptied field falls back to the last accepted name, or to the default if
-                // there is none.
-                m_InputField.text = (m_Text == string.Empty) ? m_DefaultText : m_Text;
+                // An emptied field falls back to the last saved name (Start saves the default when
+                // there is none); Update has already emptied m_Text.
+                m_InputField.text = (m_Text == string.Empty) ? PlayerPrefs.GetString(PrefKeys.PlayerName) : m_Text;
             }
 
             // 初期名と違えば、称号チェック

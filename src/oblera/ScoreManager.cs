@@ -133,13 +133,14 @@ namespace oblera {
 
 			float total = 0;
 
-			// The loop starts at index 1, so the first reaction is left out of the total but still
-			// counted in the divisor. An empty list returns NaN.
+			// The loop starts at index 1: the first record is the start tap, which has no
+			// reaction time, so it is left out of the total and the divisor alike. With no
+			// reaction after it the average is 0.
 			for (int i = 1; i < m_TouchTimeRecord.Count; i++) {
 				total += m_TouchTimeRecord [i];
 			}
 
-			return total/m_TouchTimeRecord.Count;
+			return total/Mathf.Max(m_TouchTimeRecord.Count - 1, 1);
 		}
 
 		public ScoreParam Param{

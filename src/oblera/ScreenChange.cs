@@ -58,7 +58,7 @@ namespace oblera
                 foreach (var obj in m_ChangeScreens)
                 {
                     // 名前が一致してたら表示
-                    if (this.name == obj.name)
+                    if (str == obj.name)
                     {
                         obj.SetActive(true);
                     }

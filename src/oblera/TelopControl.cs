@@ -106,6 +106,7 @@ namespace oblera
 				// is set from localPosition at the start of each FadeIn frame.
 				pos.y = -1 * this.GetComponent<RectTransform>().rect.height;
 				transform.localPosition = pos;
+				m_BottomPos = pos;
 			}
 		}
 

@@ -45,10 +45,9 @@ namespace oblera
 					text += "0";
 				}
 				float Float = Mathf.Abs( Time );
-				// Index 2 of "f2" is the tenths digit only when the whole part has one digit, for
-				// example 3.45 gives "3.45". With 12.34, index 2 is '.', so values of 10 or more
-				// give different characters.
-				text += Mathf.Abs((int)Time) + ":" + Float.ToString( "f2" )[ 2 ];
+				// The tenths and hundredths are the last two characters of "f2", for example 12.34
+				// gives "12.34", whatever the number of whole digits.
+				text += Mathf.Abs((int)Time) + ":" + Float.ToString( "f2" )[ Float.ToString( "f2" ).Length - 2 ];
 				// For a whole number such as 5 the hundredths digit is a plain "0" after the tenths.
 				if( Time - (int)Time == 0 )
 				{
@@ -56,7 +55,7 @@ namespace oblera
 				}
 				else
 				{
-					text += Float.ToString( "f2" )[ 3 ];
+					text += Float.ToString( "f2" )[ Float.ToString( "f2" ).Length - 1 ];
 				}
 			}
 			//プール見つける

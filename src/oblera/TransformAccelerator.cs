@@ -75,7 +75,9 @@ namespace oblera
                             break;
                         case OnEndType.Inactivate:
                             // Reset must run while still active and before SetActive(false), so
-                            // the object comes back to its start pose when reactivated.
+                            // the object comes back to its start pose when reactivated; it does
+                            // nothing while playing, so the run is stopped first.
+                            Stop();
                             Reset();
                             gameObject.SetActive(false);
                             break;

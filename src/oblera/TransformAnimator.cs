@@ -92,9 +92,9 @@ namespace oblera
             // relative mode adds them to the start pose.
             mDefaultPosition = T.position * (mRelativePosition ? 1f : 0f);
             mDefaultRotation = T.eulerAngles * (mRelativeRotation ? 1f : 0f);
-            // In absolute scale mode the default scale is zero, so Fix with mIsInitializeOnEnd
-            // leaves the object at scale zero.
-            mDefaultScale = T.localScale * (mRelativeScale ? 1f : 0f);
+            // Scale is kept in both modes: the absolute curves do not add to it, and Fix with
+            // mIsInitializeOnEnd returns to it.
+            mDefaultScale = T.localScale;
 
             Reset();
         }
@@ -115,9 +115,6 @@ namespace oblera
                     switch (mEndType)
                     {
                         case OnEndType.DoNothing:
-                            // DoNothing still puts the position back to mDefaultPosition, which is
-                            // the origin in absolute mode.
-                            T.position = mDefaultPosition;
                             Stop();
                             break;
                         case OnEndType.Inactivate:
