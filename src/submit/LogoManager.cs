@@ -115,6 +115,7 @@ namespace submit
 			// sequence.
 			if(Input.GetMouseButton(0) && !mIsChangeScene ){
 				SceneManager.SceneChange( mAsync );
+				mIsChangeScene = true;
 			}
 
 		}
