@@ -45,9 +45,10 @@ namespace oblera
 					text += "0";
 				}
 				float Float = Mathf.Abs( Time );
+				string f2 = Float.ToString( "f2" );
 				// The tenths and hundredths are the last two characters of "f2", for example 12.34
 				// gives "12.34", whatever the number of whole digits.
-				text += Mathf.Abs((int)Time) + ":" + Float.ToString( "f2" )[ Float.ToString( "f2" ).Length - 2 ];
+				text += Mathf.Abs((int)Time) + ":" + f2[ f2.Length - 2 ];
 				// For a whole number such as 5 the hundredths digit is a plain "0" after the tenths.
 				if( Time - (int)Time == 0 )
 				{
@@ -55,7 +56,7 @@ namespace oblera
 				}
 				else
 				{
-					text += Float.ToString( "f2" )[ Float.ToString( "f2" ).Length - 1 ];
+					text += f2[ f2.Length - 1 ];
 				}
 			}
 			//プール見つける
