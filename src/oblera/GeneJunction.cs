@@ -41,7 +41,7 @@ namespace oblera
         private Color[] mGray;                              // レベルごとのグレー
         private SpriteRenderer[] mNodeSpriteRenderer;       // スプライトレンダラ
         private float mTapArea = 100f;                      // タップ判定の範囲
-        private GeneGenerator mGenegene;
+        private GeneGenerator mGeneGenerator;
         private bool mIsDelete = false;
         [Header("消去時の横スケール")]
         [SerializeField]
@@ -94,7 +94,7 @@ namespace oblera
         //-----------------------------------------------------------
         private void Awake()
         {
-            mGenegene = Singleton<GeneGenerator>.I;
+            mGeneGenerator = Singleton<GeneGenerator>.I;
             mNodeSpriteRenderer = gameObject.GetComponentsInChildren<SpriteRenderer>();
             
             // Colours come from GameManager, so updateColor must not run before these three are
@@ -165,7 +165,7 @@ namespace oblera
             mNowColor = mBlack;
             if (mIsActive && !(this.mIsNext))
             {
-                int level = mGenegene.getLevel();
+                int level = mGeneGenerator.getLevel();
                 // When the level runs past the grey table, the first grey is used instead of
                 // indexing out of range.
                 if (mGray.Length > level)
@@ -181,7 +181,7 @@ namespace oblera
             {
                 // This uses a strict > while updateColor uses >=, so at exactly mReverseColorLevel
                 // the start colour and the fade target can differ.
-                if (mGenegene.getLevel() > mReverseColorLevel)
+                if (mGeneGenerator.getLevel() > mReverseColorLevel)
                 {
                     mNowColor = mWhite;
                 }
@@ -189,7 +189,7 @@ namespace oblera
             mIsActive = true;
             mIsNext = false;
             mNextObject.SetActive(false);
-            transform.eulerAngles = Vector3.forward * mGenegene.RotationAngle;  // 方向設定
+            transform.eulerAngles = Vector3.forward * mGeneGenerator.RotationAngle;  // 方向設定
             // Only the renderers cached in Awake are coloured; the additive child is created later
             // and is not among them.
             foreach (SpriteRenderer renderer in mNodeSpriteRenderer)
@@ -254,7 +254,7 @@ namespace oblera
             // a Lerp factor of about 0.083 per frame. Other nodes fade toward white or black.
             if (mIsActive && !mIsNext)      // 次のノードが出たらもとに戻す
             {
-                int level = mGenegene.getLevel();
+                int level = mGeneGenerator.getLevel();
                 Color goalColor = mGray[0];
                 if (mGray.Length > level)
                 {
@@ -268,7 +268,7 @@ namespace oblera
                 // Black is the default. Reaching the reverse level flips it once, and being
                 // inactive flips it again, so inactive nodes above the level end up black.
                 bool isReverse = true;
-                if (mGenegene.getLevel() >= mReverseColorLevel)
+                if (mGeneGenerator.getLevel() >= mReverseColorLevel)
                 {
                     isReverse = !isReverse;
                 }
@@ -374,7 +374,7 @@ namespace oblera
                 acce.SetAccelarateRotation(new Vector3(Random.Range(-mGarbageTorque, mGarbageTorque),
                                                            Random.Range(-mGarbageTorque, mGarbageTorque), Random.Range(-mGarbageTorque, mGarbageTorque)));
                 acce.Play();
-                mGenegene.addGarbage(acce.gameObject);
+                mGeneGenerator.addGarbage(acce.gameObject);
             }
         }
 
@@ -401,14 +401,14 @@ namespace oblera
 
                         // The distance is measured in screen pixels, so mTapArea is a pixel
                         // radius.
-                        Vector2 screenJunctinoPos = Camera.main.WorldToScreenPoint(this.transform.position);
-                        if (Vector3.Magnitude(touch.position - screenJunctinoPos) < mTapArea)
+                        Vector2 screenJunctionPos = Camera.main.WorldToScreenPoint(this.transform.position);
+                        if (Vector3.Magnitude(touch.position - screenJunctionPos) < mTapArea)
                         {
                             if (isMissCheck)
                             {
                                 // The miss pass punishes any touch inside this node's radius, and
                                 // locks the finger so it is counted only once.
-                                mGenegene.setDamage(true);
+                                mGeneGenerator.setDamage(true);
                                 InputManager.I.setLock(touch.fingerID);
                                 Singleton<ScoreManager>.I.AddMissTap();
                             }
@@ -429,7 +429,7 @@ namespace oblera
                                     {
                                         break;
                                     }
-                                    mGenegene.startGeneration(this.gameObject);
+                                    mGeneGenerator.startGeneration(this.gameObject);
                                     Sound.Play(SE.Start);
                                 }
                                 else
@@ -446,8 +446,8 @@ namespace oblera
                                 // The node is made inactive before the next one is generated, so
                                 // only one node is next at a time.
                                 this.setInactive();                             // 自分を非アクティブにして
-                                mGenegene.generateNext(this.gameObject, false); // ネクスト
-                                if (mGenegene.getCombo() >= mDispComboThreshold)// コンボオブジェクトを表示するコンボ数に達したら表示
+                                mGeneGenerator.generateNext(this.gameObject, false); // ネクスト
+                                if (mGeneGenerator.getCombo() >= mDispComboThreshold)// コンボオブジェクトを表示するコンボ数に達したら表示
                                 {
                                     // 表示
                                     mComboObject.SetActive(true);
