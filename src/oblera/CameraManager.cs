@@ -344,7 +344,7 @@ namespace oblera
 			if( !Singleton<GeneGenerator>.I.isAlert() )
 			{
 				mAlertFlashTimer = 0f;
-				camera.backgroundColor = Color.Lerp(camera.backgroundColor, mBackgroundColor[Mathf.FloorToInt(Singleton<GeneGenerator>.I.getLevel())], mChangeSpeed * Time.deltaTime);
+				camera.backgroundColor = Color.Lerp(camera.backgroundColor, mBackgroundColor[Singleton<GeneGenerator>.I.getLevel()], mChangeSpeed * Time.deltaTime);
 				mSky.SetTopColor(camera.backgroundColor);
 			}
 			else
@@ -355,12 +355,12 @@ namespace oblera
 				mAlertFlashTimer += Time.deltaTime;
 				if( mAlertFlashTimer < mAlertFlashTimeRate ) 
 				{
-					camera.backgroundColor = Color.Lerp(camera.backgroundColor, mBackgroundPinchColor[Mathf.FloorToInt(Singleton<GeneGenerator>.I.getLevel())], mChangeSpeed * Time.deltaTime);
+					camera.backgroundColor = Color.Lerp(camera.backgroundColor, mBackgroundPinchColor[Singleton<GeneGenerator>.I.getLevel()], mChangeSpeed * Time.deltaTime);
 					mSky.SetTopColor(camera.backgroundColor);
 				} 
 				else if( mAlertFlashTimer < mAlertFlashTimeRate * 2.0f )
 				{
-					camera.backgroundColor = Color.Lerp(camera.backgroundColor, mBackgroundColor[Mathf.FloorToInt(Singleton<GeneGenerator>.I.getLevel())], mChangeSpeed * Time.deltaTime);
+					camera.backgroundColor = Color.Lerp(camera.backgroundColor, mBackgroundColor[Singleton<GeneGenerator>.I.getLevel()], mChangeSpeed * Time.deltaTime);
 					mSky.SetTopColor(camera.backgroundColor);
 				}
 				else
@@ -372,7 +372,7 @@ namespace oblera
 			// The sky top is set once more after the branches so it follows the background even on
 			// the frame the flash timer resets.
 			mSky.SetTopColor(camera.backgroundColor);
-			mSky.SetBottomColor(Color.Lerp(mSky.GetBottomColor(), mBackgroundBottomColor[Mathf.FloorToInt(Singleton<GeneGenerator>.I.getLevel())], mChangeSpeed * Time.deltaTime));
+			mSky.SetBottomColor(Color.Lerp(mSky.GetBottomColor(), mBackgroundBottomColor[Singleton<GeneGenerator>.I.getLevel()], mChangeSpeed * Time.deltaTime));
 
 			// Shader Param
 			switch( Singleton<GeneGenerator>.I.Direction )
@@ -392,8 +392,8 @@ namespace oblera
 				break;
 			}
 			
-			mWaveMat.SetColor("_ColorX", Color.Lerp(mWaveMat.GetColor("_ColorX"), mBackWaveColor[Mathf.FloorToInt(Singleton<GeneGenerator>.I.getLevel())],mChangeSpeed * Time.deltaTime));
-			mNoiseMat.SetColor("_ColorX", Color.Lerp(mNoiseMat.GetColor("_ColorX"), mBackWaveColor[Mathf.FloorToInt(Singleton<GeneGenerator>.I.getLevel())],mChangeSpeed * Time.deltaTime));
+			mWaveMat.SetColor("_ColorX", Color.Lerp(mWaveMat.GetColor("_ColorX"), mBackWaveColor[Singleton<GeneGenerator>.I.getLevel()],mChangeSpeed * Time.deltaTime));
+			mNoiseMat.SetColor("_ColorX", Color.Lerp(mNoiseMat.GetColor("_ColorX"), mBackWaveColor[Singleton<GeneGenerator>.I.getLevel()],mChangeSpeed * Time.deltaTime));
 			
 			// 移動量記録
 			MoveDistance = (focusPos - startPos).magnitude;

@@ -34,8 +34,8 @@ public class ComboFX : MonoBehaviour
         int combo = Mathf.Min(Singleton<GeneGenerator>.I.getCombo(), 999);
 		mText.text = combo.ToString();
 
-        // 現在のレベルを小数点以下切り捨てで取得
-        mLevel = Mathf.FloorToInt(Singleton<GeneGenerator>.I.getLevel());
+        // 現在のレベルを取得
+        mLevel = Singleton<GeneGenerator>.I.getLevel();
 	}
 	
 	void Update()

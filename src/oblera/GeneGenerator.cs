@@ -660,7 +660,7 @@ namespace oblera
 		private void GeneGenerate (Vector3 pos)
 		{
 
-			int generateNum = Random.Range(1, mMaxRandomNum[Mathf.FloorToInt(getLevel())] + 1);
+			int generateNum = Random.Range(1, mMaxRandomNum[getLevel()] + 1);
 
 			float maxRange = 0;
 			Vector3 focus = Vector3.zero;
