@@ -107,12 +107,12 @@ namespace oblera
                 // dropped fails here. The node check uses the score-sorted list, not node order.
                 if (param.Score >= players[players.Count - 1].Score)
                 {
-                    CallResultParam |= (1 << 0);
+                    CallResultParam |= (int)eNewRecordMask.Score;
                 }
 
                 if (param.Node >= players[players.Count - 1].Node)
                 {
-                    CallResultParam |= (1 << 1);
+                    CallResultParam |= (int)eNewRecordMask.Node;
                 }
 
                 m_NewRecord = CallResultParam;
@@ -231,7 +231,7 @@ namespace oblera
             }
 
             //しっくりくる場所に光らせる
-            if ((m_NewRecord & (1 << 0)) == (1 << 0))
+            if ((m_NewRecord & (int)eNewRecordMask.Score) == (int)eNewRecordMask.Score)
             {
                 bool check = false;
                 // Only the first row matching the last result's score and node count flashes, so
@@ -306,7 +306,7 @@ namespace oblera
             }
 
             //しっくりくる場所に光らせる
-            if ((m_NewRecord & (1 << 0)) == (1 << 0))
+            if ((m_NewRecord & (int)eNewRecordMask.Score) == (int)eNewRecordMask.Score)
             {
                 bool check = false;
                 for (int i = 0; i < param.Count; i++)

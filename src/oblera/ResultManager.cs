@@ -67,7 +67,7 @@ namespace oblera
             m_Average.Reset();
             m_Best.Reset();
 
-            if ((newRecord & (1 << 0)) == (1 << 0))
+            if ((newRecord & (int)eNewRecordMask.Score) == (int)eNewRecordMask.Score)
             {
                 m_NewRecordScore.SetActive(true);
                 sub_IsNewRecord = true;
@@ -80,7 +80,7 @@ namespace oblera
                 sub_IsNewRecord = false;
             }
 
-            if ((newRecord & (1 << 1)) == (1 << 1))
+            if ((newRecord & (int)eNewRecordMask.Node) == (int)eNewRecordMask.Node)
             {
                 m_NewRecordNode.SetActive(true);
                 sub_IsNewRecord = true;
