@@ -333,7 +333,7 @@ namespace oblera
 			if( submit.PopupWindow.Instance != null )
 			{
 				// ハイスコアの時はウィンドウ表示のみ
-				if( submit.PopupWindow.Instance.mState == 0 )
+				if( submit.PopupWindow.Instance.mState == (int)submit.PopupWindow.STATE.FIRST )
 				{
 					if( Singleton<ResultManager>.I.sub_IsNewRecord == true )
 					{

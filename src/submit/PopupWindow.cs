@@ -91,8 +91,8 @@ namespace submit
 			mTimer = new GameTimer();
 			mTimer.limitTime = POPUP_WAIT_TIME;
 			mTimer.SetFullTime();
-			// Stored as an int and read back with FIRST (0) as the default when the key is absent.
-			mState = PlayerPrefs.GetInt(STATE_KEY, 0);
+			// Stored as an int and read back with FIRST as the default when the key is absent.
+			mState = PlayerPrefs.GetInt(STATE_KEY, (int)STATE.FIRST);
 			mLaunchCount = PlayerPrefs.GetInt(LAUNCH_COUNT_KEY, 0);
 		}
 
@@ -102,7 +102,7 @@ namespace submit
 		{
 			// Static so the logo scene can count a launch before any PopupWindow instance has
 			// started.
-			STATE state = (STATE)PlayerPrefs.GetInt(STATE_KEY, 0);
+			STATE state = (STATE)PlayerPrefs.GetInt(STATE_KEY, (int)STATE.FIRST);
 			// Once the user picks yes or never, launches stop counting.
 			if (state == STATE.NO_POPUP_FOREVER) return;
 
@@ -211,22 +211,21 @@ namespace submit
 					isPressYes = true;
 					Application.OpenURL(url);
 					mIsPopup = false;
-					// GetHashCode on an enum returns its underlying int, the same value as a cast.
-					mState = PopupWindow.STATE.NO_POPUP_FOREVER.GetHashCode();	//はい押したので次回からはポップアップしない状態へ
+					mState = (int)PopupWindow.STATE.NO_POPUP_FOREVER;	//はい押したので次回からはポップアップしない状態へ
 					PlayerPrefs.SetInt(STATE_KEY, mState);
 				}
 				break;
 			case PopupUtility.RESULT.LATE:
 				{
 					mIsPopup = false;
-					mState = PopupWindow.STATE.LATE_POPUP.GetHashCode();	//後でを押したので次回起動時には見送り状態に移行
+					mState = (int)PopupWindow.STATE.LATE_POPUP;	//後でを押したので次回起動時には見送り状態に移行
 					PlayerPrefs.SetInt(STATE_KEY, mState);
 				}
 				break;
 			case PopupUtility.RESULT.NOFOREVER:
 				{
 					mIsPopup = false;
-					mState = PopupWindow.STATE.NO_POPUP_FOREVER.GetHashCode();	//もう表示しないを押したので次回からはポップアップしない状態へ
+					mState = (int)PopupWindow.STATE.NO_POPUP_FOREVER;	//もう表示しないを押したので次回からはポップアップしない状態へ
 					PlayerPrefs.SetInt(STATE_KEY, mState);
 				}
 				break;
