@@ -79,10 +79,10 @@ namespace oblera
 		{
 			// A stored value of 1 means muted; any other value, including a missing key (0),
 			// leaves the group audible.
-			bool BGMMute = PlayerPrefs.GetInt(PrefKeys.BGMSwitch) == 1 ? true : false;
+			bool BGMMute = PlayerPrefs.GetInt(PrefKeys.BGMSwitch) == PrefKeys.IntTrue ? true : false;
 			Sound.Controller.GetSoundGroup("BGMManager").Mute = BGMMute;
 
-			bool SEMute = PlayerPrefs.GetInt(PrefKeys.SESwitch) == 1 ? true : false;
+			bool SEMute = PlayerPrefs.GetInt(PrefKeys.SESwitch) == PrefKeys.IntTrue ? true : false;
 			Sound.Controller.GetSoundGroup("SEManager").Mute = SEMute;
 
 

@@ -31,7 +31,7 @@ namespace oblera
 
             // Key is PrefKeys.TeamName plus the object name, so each switch object keeps its own
             // mute state; 1 means muted.
-            m_IsMute = PlayerPrefs.GetInt(PrefKeys.TeamName + gameObject.name) == 1 ? true : false;
+            m_IsMute = PlayerPrefs.GetInt(PrefKeys.TeamName + gameObject.name) == PrefKeys.IntTrue ? true : false;
 
             if (m_IsMute)
             {
@@ -87,7 +87,7 @@ namespace oblera
             // Called after the flag flips so the check sees the new IsMute value.
             OptionManager.I.CheckSound();
 
-            PlayerPrefs.SetInt(PrefKeys.TeamName + gameObject.name, m_IsMute ? 1 : 0);
+            PlayerPrefs.SetInt(PrefKeys.TeamName + gameObject.name, m_IsMute ? PrefKeys.IntTrue : PrefKeys.IntFalse);
         }
 
         public bool IsMute { get { return m_IsMute; } }
