@@ -109,7 +109,7 @@ namespace oblera
 			
 			 // ゲーム中なら
             // 次の曲は(Forward,Up,Side,Down)からランダムが確定    
-            BGM.BGMList NextBGM = (BGM.BGMList)UnityEngine.Random.Range(0, 3);
+            BGM.BGMList NextBGM = (BGM.BGMList)UnityEngine.Random.Range((int)BGM.BGMList.Forward, (int)BGM.BGMList.Up);
 
             // 重複回避(もしも(Forward,Up,Side,Down)なら--> %3になる)
             if (bgm.CurrentBGM <= NextBGM) { NextBGM = (BGM.BGMList)((int)NextBGM + 1); }
@@ -172,7 +172,7 @@ namespace oblera
             // 最大難易度
 
             // 次の曲は(Side,Vertical,Forward)からランダムが確定   
-            BGM.BGMList NextBGM = (BGM.BGMList)UnityEngine.Random.Range(5, 7);
+            BGM.BGMList NextBGM = (BGM.BGMList)UnityEngine.Random.Range((int)BGM.BGMList.MutationForward, (int)BGM.BGMList.MutationSide);
 
             // 重複回避
             if (bgm.CurrentBGM <= NextBGM) { NextBGM = (BGM.BGMList)((int)NextBGM + 1); }
