@@ -52,8 +52,8 @@ public class DelayTimeField : MonoBehaviour
 
             // The angle is measured from up, going counter-clockwise, wrapped into 0 to 360; for
             // example a vector pointing left gives 90.
-            float rad = Mathf.Atan2(-vector.x, vector.y) * Mathf.Rad2Deg;
-            if (rad < 0.0f) { rad += 360.0f; }
+            float angle = Mathf.Atan2(-vector.x, vector.y) * Mathf.Rad2Deg;
+            if (angle < 0.0f) { angle += 360.0f; }
             // The rotation is normalised the same way so the two angles can be compared within one
             // range.
             float bottleRot = Mathf.DeltaAngle(0.0f, Singleton<GeneGenerator>.I.RotationAngle);
@@ -65,12 +65,12 @@ public class DelayTimeField : MonoBehaviour
             if (bottleRot <= 180.0f)
             {
 
-                if ((rad > 0.0f && rad < bottleRot) || (rad > 180.0f && rad < 180.0f + bottleRot))
+                if ((angle > 0.0f && angle < bottleRot) || (angle > 180.0f && angle < 180.0f + bottleRot))
                 {
                     additive *= Quaternion.Euler(Vector3.forward * 180.0f);
                 }
             }
-            else if ((rad > bottleRot - 180.0f && rad < 180.0f) || (rad > bottleRot && rad < 360.0f))
+            else if ((angle > bottleRot - 180.0f && angle < 180.0f) || (angle > bottleRot && angle < 360.0f))
             {
                 additive *= Quaternion.Euler(Vector3.forward * 180.0f);
             }

@@ -84,11 +84,11 @@ namespace oblera
 			// chooses the detail: a flat line gets mMaxDetail, and a line at 90 degrees gets
 			// mMinDetail.
 			Vector2 dir = end - start;
-			float xzLen = Vector3.Magnitude( dir );
-			float yLen = Mathf.Atan2( Mathf.Abs( end.z - start.z ), xzLen );
+			float xyLen = Vector3.Magnitude( dir );
+			float zAngle = Mathf.Atan2( Mathf.Abs( end.z - start.z ), xyLen );
 
 			//詳細観測
-			mlRenderer.Detail = Mathf.Lerp( mMaxDetail, mMinDetail, yLen / ( Mathf.PI / 2 ) );
+			mlRenderer.Detail = Mathf.Lerp( mMaxDetail, mMinDetail, zAngle / ( Mathf.PI / 2 ) );
 		}
 	}
 }

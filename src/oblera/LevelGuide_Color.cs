@@ -41,17 +41,17 @@ namespace oblera
         {
 
             //α値取得
-            Color a = Component_Num.color;
+            Color color = Component_Num.color;
             // Alpha is sampled before update(), so the curve is read at the time rate of the
             // previous frame.
-            a.a = AlphaAnimation.Evaluate(Timer.getTimeRate());
+            color.a = AlphaAnimation.Evaluate(Timer.getTimeRate());
             if (!Timer.update())
             {
                 //α値更新
-                Component_Num.color = a;
+                Component_Num.color = color;
                 for (int i = 0; i < 5; i++)
                 {
-                    Component_Lv[i].color = a;
+                    Component_Lv[i].color = color;
                 }
             }
             else

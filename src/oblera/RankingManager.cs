@@ -170,14 +170,14 @@ namespace oblera
             MenuManager.I.Change("Result");
 
             List<RankingParam> param = LoadParam();
-            ScoreParam a = new ScoreParam();
-            a.Score = param[index].Score;
-            a.Node = param[index].Node;
-            a.AverageTime = param[index].Average;
-            a.Accuracy = param[index].Accuracy;
+            ScoreParam result = new ScoreParam();
+            result.Score = param[index].Score;
+            result.Node = param[index].Node;
+            result.AverageTime = param[index].Average;
+            result.Accuracy = param[index].Accuracy;
 
             // newRecord 0, so no "new record" marks show when viewing an old entry.
-            ResultManager.I.UpdateParam(a, 0);
+            ResultManager.I.UpdateParam(result, 0);
         }
 
 //=========//

@@ -44,8 +44,8 @@ namespace oblera
 				{
 					text += "0";
 				}
-				float Float = Mathf.Abs( Time );
-				string f2 = Float.ToString( "f2" );
+				float absTime = Mathf.Abs( Time );
+				string f2 = absTime.ToString( "f2" );
 				// The tenths and hundredths are the last two characters of "f2", for example 12.34
 				// gives "12.34", whatever the number of whole digits.
 				text += Mathf.Abs((int)Time) + ":" + f2[ f2.Length - 2 ];
