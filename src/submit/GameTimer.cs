@@ -36,9 +36,8 @@ namespace submit
 		//コンストラクタ
 		public GameTimer()
 		{
-			// new float() is 0, so a bare timer hits the limitTime == 0 branch until limitTime is
-			// set.
-			limitTime = new float();
+			// A bare timer hits the limitTime == 0 branch until limitTime is set.
+			limitTime = 0.0f;
 			leftTime = 0.0f;
 		}
 		//ざっくりとtimeだけ
@@ -60,9 +59,9 @@ namespace submit
 		public float timeRate{ get; private set; }	//時間の割合 制限時間と同じ値なら1 経過時間が0なら0
 		public float timeInverseRate{ get { return 1.0f - timeRate; } }	//経過時間と制限時間が同じなら0 経過時間が0なら1
 		/// <summary>
-		/// Despite its name, leftTime counts elapsed time, so this is the remaining time.
+		/// leftTime counts elapsed time, so this is the remaining time.
 		/// </summary>
-		public float elapsedTime{ get { return limitTime - leftTime; } }
+		public float remainingTime{ get { return limitTime - leftTime; } }
 
 		
 		

@@ -28,7 +28,7 @@ namespace submit
 				}
 				// Cached for the app's life; becomes null again in Unity terms after Fade destroys
 				// itself.
-				mFade =(Fade)obj.GetComponentInChildren<Fade>();
+				mFade = obj.GetComponentInChildren<Fade>();
 			}
 		}
 
