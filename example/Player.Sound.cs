@@ -4,7 +4,7 @@ using UnityEngine;
 using oblera;
 using Species = c04cmn.SoundFilterBase.FilterSpecies;
 
-// The device's sound events and the filter job, as the example drives them.
+// The device's sound events and the filter command, as the example drives them.
 public partial class Player
 {
 	public const float FilterGainDb = 6f;	// the shelves' and peaking's gain in the filter command

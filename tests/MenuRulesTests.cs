@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The rules the menu jobs rest on.
+// The rules the menus rest on.
 public class MenuRulesTests
 {
 	static float Saved( AchievementManager.eAchiveList a ) { return PlayerPrefs.GetFloat( PrefKeys.Achievement + (int)a ); }

@@ -5,7 +5,7 @@ using oblera;
 using UnityEngine;
 using Xunit;
 
-// Jobs 4, 5, 6 and 7 through the example's scenes.
+// The ranking, the options, the achievements and mutation mode through the example's scenes.
 public class MenuTests
 {
 	internal static string[] Show( Player p ) { return p.Do( "show" ).Split( '\n' ).Select( l => l.TrimEnd() ).ToArray(); }
@@ -23,7 +23,7 @@ public class MenuTests
 	internal static string Prefs() { return Path.Combine( Path.GetTempPath(), "menu-" + Guid.NewGuid() + ".json" ); }
 
 	[Fact]
-	public void Job4_RankingSortsTheSavedRowsFlashesTheNewOneAndOpensARowsResult()
+	public void RankingSortsTheSavedRowsFlashesTheNewOneAndOpensARowsResult()
 	{
 		var p = Game.Start();
 		// A row an earlier launch saved: few points, many nodes.
@@ -70,7 +70,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job5_OptionsMuteAndNameAreSavedForTheNextStartAndCreditsPlay()
+	public void OptionsMuteAndNameAreSavedForTheNextStartAndCreditsPlay()
 	{
 		var prefs = Prefs();
 		var p = Game.Start( prefs: prefs );
@@ -116,7 +116,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job6_UnlocksFromPlayAndOptionsShowInTheCarouselAndPickTheNodeSet()
+	public void UnlocksFromPlayAndOptionsShowInTheCarouselAndPickTheNodeSet()
 	{
 		var p = Game.Start();
 		PlayerPrefs.SetInt( PrefKeys.TotalNode, 99 );	// taps of earlier rounds; this round's start tap makes 100
@@ -162,7 +162,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job7_TheTopLevelUnlocksMutationToggledOnTheTitleForRoundsAtTheTop()
+	public void TheTopLevelUnlocksMutationToggledOnTheTitleForRoundsAtTheTop()
 	{
 		var p = Game.Start();
 		var s = Show( p );

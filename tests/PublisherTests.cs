@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 13, 14 and 15 through the example's scenes.
+// The review popup, the tweet and the sprite buttons through the example's scenes.
 public class PublisherTests
 {
 	internal static string Prefs() { return Path.Combine( Path.GetTempPath(), "publisher-" + Guid.NewGuid() + ".json" ); }
@@ -24,7 +24,7 @@ public class PublisherTests
 	internal static Vector3 At( string name ) { return Camera.main.WorldToScreenPoint( GameObject.Find( name ).transform.position ); }
 
 	[Fact]
-	public void Job13_ReviewPopupFromTheThirdLaunchOnANewBest()
+	public void ReviewPopupFromTheThirdLaunchOnANewBest()
 	{
 		var prefs = Prefs();
 		Game.Start( prefs: prefs );
@@ -46,7 +46,7 @@ public class PublisherTests
 	}
 
 	[Fact]
-	public void Job14_TweetOfTheResultThenTwoSecondsOfIgnoredMenus()
+	public void TweetOfTheResultThenTwoSecondsOfIgnoredMenus()
 	{
 		var p = Game.Start();
 		Round( p );
@@ -61,7 +61,7 @@ public class PublisherTests
 	}
 
 	[Fact]
-	public void Job15_SpriteButtonsSendOnTapAndSpriteSwitchFlips()
+	public void SpriteButtonsSendOnTapAndSpriteSwitchFlips()
 	{
 		var p = Game.Start();
 		Round( p );

@@ -3,7 +3,7 @@ using oblera;
 using UnityEngine;
 using Xunit;
 
-// Jobs 12, 1, 2, 3 and 11 through the example's scenes.
+// The logos, the title, a round, pause and the play screen's parts through the example's scenes.
 public class RoundTests
 {
 	// Taps the next node as soon as the camera shows one.
@@ -18,7 +18,7 @@ public class RoundTests
 	static string Line( string show, string start ) { return show.Split( '\n' ).First( l => l.StartsWith( start ) ).Trim(); }
 
 	[Fact]
-	public void Job12_LogosThenFadeIntoTheGameScene()
+	public void LogosThenFadeIntoTheGameScene()
 	{
 		var p = new Player( null );
 		p.Wait( 0.5f );
@@ -39,7 +39,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void Job1_TitleThenTapStartsARound()
+	public void TitleThenTapStartsARound()
 	{
 		var p = Game.Start();
 		var s = p.Do( "show" );
@@ -55,7 +55,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void Job2_ARoundScoresMissesTimesUpAndIsRanked()
+	public void ARoundScoresMissesTimesUpAndIsRanked()
 	{
 		var p = Game.Start();
 		var gen = GeneGenerator.I;
@@ -109,7 +109,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void Job3_PauseResumeSuspendAndBackToTitle()
+	public void PauseResumeSuspendAndBackToTitle()
 	{
 		var p = Game.Start();
 		p.Do( "tap" );
@@ -149,7 +149,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void Job11_PlayScreenPartsShowDuringARound()
+	public void PlayScreenPartsShowDuringARound()
 	{
 		var p = Game.Start();
 		var title = Line( p.Do( "show" ), "camera:" );

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Species = c04cmn.SoundFilterBase.FilterSpecies;
 
-// The rules the sound jobs rest on: the biquads, their per-channel history, the title's loop, mute over volume.
+// The rules the sound parts rest on: the biquads, their per-channel history, the title's loop, mute over volume.
 public class SoundRulesTests
 {
 	const int Rate = 44100;

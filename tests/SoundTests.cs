@@ -6,7 +6,7 @@ using oblera;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8, 9 and 10: music and effects, the sound filter, the device's sound events.
+// Music and effects, the sound filter, the device's sound events.
 public class SoundTests
 {
 	// Frames (a tap on the next node every 0.4 s) until done.
@@ -16,7 +16,7 @@ public class SoundTests
 	}
 
 	[Fact]
-	public void Job8_MusicChainsTracksAndDirectionAndPausesWithTheGame()
+	public void MusicChainsTracksAndDirectionAndPausesWithTheGame()
 	{
 		var player = Game.Start();
 		var bgm = SoundManager.I.bgm;
@@ -44,7 +44,7 @@ public class SoundTests
 	}
 
 	[Fact]
-	public void Job9_FilterCommandPassesTheLowToneAndCutsTheHighOne()
+	public void FilterCommandPassesTheLowToneAndCutsTheHighOne()
 	{
 		var player = Game.Start();
 		var gains = Regex.Matches( player.Do( "filter lowpass 1000" ), @"gain (\d+\.\d+)" ).Select( m => float.Parse( m.Groups[1].Value, CultureInfo.InvariantCulture ) ).ToArray();
@@ -54,7 +54,7 @@ public class SoundTests
 	}
 
 	[Fact]
-	public void Job10_AndroidFocusFollowsSuspendAndHeadphonesMuteEverything()
+	public void AndroidFocusFollowsSuspendAndHeadphonesMuteEverything()
 	{
 		var player = Game.Start( RuntimePlatform.Android );
 		Assert.True( Device.Audio.Focus );
