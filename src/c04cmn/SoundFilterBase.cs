@@ -196,7 +196,7 @@ namespace c04cmn
 			float w0    = 2.0f * Mathf.PI * mCurrentFreq/mSamplerate;	//カットオフ周波数から算出
             // Bandwidth is in octaves. Sin(w0) is zero when freq is 0, which makes the division
             // undefined.
-            float alpha = Mathf.Sin(w0) * (float) System.Math.Sinh((double)(Mathf.Log(2.0f) / 2.0f * mCurrentBw * w0 / Mathf.Sin(w0)));		//バンド幅から算出
+            float alpha = Mathf.Sin(w0) * (float) System.Math.Sinh(Mathf.Log(2.0f) / 2.0f * mCurrentBw * w0 / Mathf.Sin(w0));		//バンド幅から算出
 			
             float b0    =  alpha;
             float b1    =  0.0f;
@@ -216,7 +216,7 @@ namespace c04cmn
 		private void	setVariablesNotchFilter()
 		{
 			float w0    = 2.0f * Mathf.PI * mCurrentFreq/mSamplerate;	//カットオフ周波数から算出
-            float alpha = Mathf.Sin(w0) * (float) System.Math.Sinh((double)(Mathf.Log(2.0f) / 2.0f * mCurrentBw * w0 / Mathf.Sin(w0)));		//バンド幅から算出
+            float alpha = Mathf.Sin(w0) * (float) System.Math.Sinh(Mathf.Log(2.0f) / 2.0f * mCurrentBw * w0 / Mathf.Sin(w0));		//バンド幅から算出
 			
 			float b0    =  1.0f;
             float b1    = -2.0f * Mathf.Cos(w0);
@@ -280,7 +280,7 @@ namespace c04cmn
 		private void	setVariablesPeakingFilter()
 		{
 			float w0    = 2.0f * Mathf.PI * mCurrentFreq/mSamplerate;	//カットオフ周波数から算出
-            float alpha = Mathf.Sin(w0) * (float) System.Math.Sinh((double)(Mathf.Log(2.0f) / 2.0f * mCurrentBw * w0 / Mathf.Sin(w0)));	//バンド幅から算出
+            float alpha = Mathf.Sin(w0) * (float) System.Math.Sinh(Mathf.Log(2.0f) / 2.0f * mCurrentBw * w0 / Mathf.Sin(w0));	//バンド幅から算出
             // gain 0 gives a = 1, so b and a match and the filter passes the signal unchanged.
             float a     = Mathf.Pow(10,mCurrentGain/40.0f);		//ゲインから算出
 			
