@@ -40,19 +40,19 @@ namespace oblera
         private Vector3 mDefaultRotation;
         private Vector3 mDefaultScale;
         private bool mIsPlay = false;
-        private Transform T;
+        private Transform mTransform;
 
         private GameTimer mTimer = new GameTimer();
 
         void Start()
         {
-            T = transform;
+            mTransform = transform;
             mTimer.mTimeLimit = mAnimationTime;
             // Start values are world position and Euler angles but local scale; Reset returns to
             // these.
-            mDefaultPosition = T.position;
-            mDefaultRotation = T.eulerAngles;
-            mDefaultScale = T.localScale;
+            mDefaultPosition = mTransform.position;
+            mDefaultRotation = mTransform.eulerAngles;
+            mDefaultScale = mTransform.localScale;
 
             Reset();
         }
@@ -94,11 +94,11 @@ namespace oblera
         void updateTransform()
         {
             float delt = Time.deltaTime;
-            Vector3 translate = T.position + mAcceleratePosition * delt;
-            Vector3 rotate = T.eulerAngles + mAccelerateRotation * delt;
+            Vector3 translate = mTransform.position + mAcceleratePosition * delt;
+            Vector3 rotate = mTransform.eulerAngles + mAccelerateRotation * delt;
             // The += writes the unclamped scale to the transform straight away; the clamp below
             // only fixes it again at the final assignment.
-            Vector3 scale = T.localScale += mAccelerateScale * delt;
+            Vector3 scale = mTransform.localScale += mAccelerateScale * delt;
             
             // Each axis is clamped to 0, so a negative rate shrinks the object to flat and holds
             // it there.
@@ -118,9 +118,9 @@ namespace oblera
                 }
             }
 
-            T.position = translate;
-            T.eulerAngles = rotate;
-            T.localScale = scale;
+            mTransform.position = translate;
+            mTransform.eulerAngles = rotate;
+            mTransform.localScale = scale;
         }
 
         /// <summary>
@@ -137,9 +137,9 @@ namespace oblera
             mIsPlay = mIsPlayOnAwake;
 
             // アニメーション前に設定していた値で初期化.
-            T.position = mDefaultPosition;
-            T.eulerAngles = mDefaultRotation;
-            T.localScale = mDefaultScale;
+            mTransform.position = mDefaultPosition;
+            mTransform.eulerAngles = mDefaultRotation;
+            mTransform.localScale = mDefaultScale;
 
             // アニメーション開始するなら, 1フレーム目を描画.
             if (mIsPlayOnAwake)

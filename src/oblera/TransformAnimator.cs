@@ -80,21 +80,21 @@ namespace oblera
         private Vector3 mDefaultRotation;
         private Vector3 mDefaultScale;
         private bool mIsPlay = false;
-        private Transform T;
+        private Transform mTransform;
 
         private GameTimer mTimer = new GameTimer();
 
         void Start()
         {
-            T = transform;
+            mTransform = transform;
             mTimer.mTimeLimit = mAnimationTime;
             // Multiplying by 0 in absolute mode makes the curves give world values directly;
             // relative mode adds them to the start pose.
-            mDefaultPosition = T.position * (mRelativePosition ? 1f : 0f);
-            mDefaultRotation = T.eulerAngles * (mRelativeRotation ? 1f : 0f);
+            mDefaultPosition = mTransform.position * (mRelativePosition ? 1f : 0f);
+            mDefaultRotation = mTransform.eulerAngles * (mRelativeRotation ? 1f : 0f);
             // Scale is kept in both modes: the absolute curves do not add to it, and Fix with
             // mIsInitializeOnEnd returns to it.
-            mDefaultScale = T.localScale;
+            mDefaultScale = mTransform.localScale;
 
             Reset();
         }
@@ -162,9 +162,9 @@ namespace oblera
                 mZScaleCurve.Evaluate(mTimer.mTimeRate) * mZScaleWeight); ;
             }
 
-            T.position = translate;
-            T.eulerAngles = rotate;
-            T.localScale = scale;
+            mTransform.position = translate;
+            mTransform.eulerAngles = rotate;
+            mTransform.localScale = scale;
         }
 
         void Fix()
@@ -172,9 +172,9 @@ namespace oblera
             if (mIsInitializeOnEnd)
             {
                 // 各値を初期値に初期化.
-                T.position  = mDefaultPosition;
-                T.eulerAngles = mDefaultRotation;
-                T.localScale = mDefaultScale;
+                mTransform.position  = mDefaultPosition;
+                mTransform.eulerAngles = mDefaultRotation;
+                mTransform.localScale = mDefaultScale;
             }
             else
             {
